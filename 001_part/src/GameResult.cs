@@ -1,0 +1,10 @@
+/// <summary>
+/// Order of the outcome values.
+/// </summary>
+public enum GameResult
+{
+  blackWin,
+  whiteWin,
+  draw,
+  notFinished
+}

@@ -1,0 +1,19 @@
+using UnityEngine;
+
+public class ScreenshotCaptureController:MonoBehaviour {
+    public string fileName = "screenshot";
+
+    private int index = 0;
+
+    void OnGUI() {
+        // OnGUI can run several times per frame, so one release may save more than one file.
+        if(Input.GetKeyUp(KeyCode.F10)) {
+            UnityEngine.Application.CaptureScreenshot(fileName+IndexDisplay(index++)+".png");
+        }
+    }
+
+    string IndexDisplay(int number) {
+        // Pads only below 10: 3 gives "03", 12 gives "12", -5 gives "0-5".
+        return number>=10?string.Empty+number:"0"+number;
+    }
+}
