@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using BoardLogic;
 
 public class AIPlayer : PlayerControl
 {
@@ -60,7 +59,7 @@ public class AIPlayer : PlayerControl
 		// The opponent's branch count is scaled by the ratio of its estimated mobility to ours.
 		// This divides by zero if the opponent has no pieces.
 		lastEstimatedBranchesCount = Mathf.RoundToInt(branchesCount * 
-		(GetPlayerColor().Equals(PlayerColor.White)?
+		(GetPlayerColor().Equals(PlayerColor.white)?
 			(float)(GetGameLogic().SimpleWhitePiecesCount() * simpleAverageMoves + GetGameLogic().KingWhitePiecesCount() * kingAverageMoves) / 
 				(GetGameLogic().SimpleBlackPiecesCount() * simpleAverageMoves + GetGameLogic().KingBlackPiecesCount() * kingAverageMoves) :
 			(float)(GetGameLogic().SimpleBlackPiecesCount() * simpleAverageMoves + GetGameLogic().KingBlackPiecesCount() * kingAverageMoves) /
@@ -131,7 +130,7 @@ public class AIPlayer : PlayerControl
 			float bestScoreBestCase = float.MinValue;
 			// Scores are positive for Black. Multiplying by this sign lets a single "greater is
 			// better" test serve both colours.
-			float blackOrWhite = (GetGameLogic().CurrentPlayer().Equals(PlayerColor.Black)?1f:-1f);
+			float blackOrWhite = (GetGameLogic().CurrentPlayer().Equals(PlayerColor.black)?1f:-1f);
 			bool enableMovementBonus = Random.Range(0f, 1f) < encourageSimplePieceMovement;
 			
 			foreach(GamePieceMoves pieceMoves in availablePiecesMoves)
@@ -206,7 +205,7 @@ public class AIPlayer : PlayerControl
 		int iBranch = 0;		//DEBUG
 		float bestMinMaxScore = float.MinValue;
 		float worstMinMaxScore = float.MaxValue;
-		float curPlayer = (clonedGame.CurrentPlayer().Equals(PlayerColor.Black)?1f:-1f);
+		float curPlayer = (clonedGame.CurrentPlayer().Equals(PlayerColor.black)?1f:-1f);
 		Debug.Log(clonedGame.CurrentPlayer());
 		foreach(GamePieceMoves pieceMoves in nextMoves)
 		{
@@ -230,16 +229,16 @@ public class AIPlayer : PlayerControl
 	{
 		float finalScore;
 		float nextJumpBonus = 0f;
-		if(game.GetResult().Equals(GameResult.Black_Win))
+		if(game.GetResult().Equals(GameResult.blackWin))
 			finalScore = float.MaxValue;
-		else if(game.GetResult().Equals(GameResult.White_Win))
+		else if(game.GetResult().Equals(GameResult.whiteWin))
 			finalScore = float.MinValue;
-		else if(game.GetResult().Equals(GameResult.Draw))
+		else if(game.GetResult().Equals(GameResult.draw))
 			finalScore = 0f;
 		else
 		{
 			// When a jump is pending, the side to move is credited with one extra piece.
-			nextJumpBonus = (game.IsHitMove()? (game.CurrentPlayer().Equals(PlayerColor.Black)?1: -1) : 0);
+			nextJumpBonus = (game.IsHitMove()? (game.CurrentPlayer().Equals(PlayerColor.black)?1: -1) : 0);
 			float materialScore = game.SimpleWhitePiecesCount() -
 				game.SimpleBlackPiecesCount() + 
 				(game.KingWhitePiecesCount() - game.KingBlackPiecesCount()) * kingFactor + nextJumpBonus;
@@ -264,7 +263,7 @@ public class AIPlayer : PlayerControl
 		// Only the first destination's row is checked. For Black, row 0 is the crowning row; for
 		// White, it is row M-1.
 		int destRow = pieceMoves.optionalMoves[0].m;
-		if(this.GetPlayerColor().Equals(PlayerColor.Black))
+		if(this.GetPlayerColor().Equals(PlayerColor.black))
 		{
 			if(destRow == 0)
 				return kingingBonus;

@@ -30,7 +30,7 @@ public class AISetupScreenGUI : MenuScreenGUIBase
 		// Opening this screen fixes the mode as AI, the mode MainControl reads when the match
 		// starts.
 		GameInfo.gameMode = GameMode.AI;
-		playerName = PlayerInfo.GetPlayerName(PlayerColor.White);
+		playerName = PlayerInfo.GetPlayerName(PlayerColor.white);
 
 	}
 	
@@ -43,12 +43,12 @@ public class AISetupScreenGUI : MenuScreenGUIBase
 		Rect screenRect = menuRect.GetScreenRect();
 		GUILayout.BeginArea(screenRect);
 		playerName = LabeledTextField("Your Name:", playerName, DPIHandler.ScaledFontSize(textFieldWidth), false);
-		PlayerInfo.SetPlayerName(PlayerColor.White, playerName, true);
+		PlayerInfo.SetPlayerName(PlayerColor.white, playerName, true);
 		int dynamicSpace = dynamicGuiSpace.GetSizeScreenPixels();
 		GUILayout.Space(dynamicSpace);
 		GameInfo.AILevel = MultipleChoiceTextField("Artificial Intelligence:", GameInfo.AILevelNames,
 			DPIHandler.ScaledFontSize(textFieldWidth), GameInfo.AILevel);
-		PlayerInfo.SetPlayerName(PlayerColor.Black, GameInfo.AIPlayerName, false);
+		PlayerInfo.SetPlayerName(PlayerColor.black, GameInfo.AIPlayerName, false);
 		GUILayout.Space(dynamicSpace);
 		boardLevel = MultipleChoiceTextField("Board Dimentions:", GameDimensions.boardNames,
 			DPIHandler.ScaledFontSize(textFieldWidth), boardLevel);
@@ -73,7 +73,7 @@ public class AISetupScreenGUI : MenuScreenGUIBase
 		windowMessage = "AI " + GameInfo.AILevelNames[GameInfo.AILevel] + " is available in full version only.";
 		windowNoOption = "Skip, I'll play against basic AI...";
 		GameInfo.AILevel = GameInfo.MaxAiLevelEnabledInFreeVersion;
-		PlayerInfo.SetPlayerName(PlayerColor.Black, GameInfo.AIPlayerName, false);
+		PlayerInfo.SetPlayerName(PlayerColor.black, GameInfo.AIPlayerName, false);
 		return false;
 	}
 }

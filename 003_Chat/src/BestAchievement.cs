@@ -66,10 +66,10 @@ public class BestAchievement : MonoBehaviour {
     /// rounds gives turnScore 8100 and score 200000 + 20000 - 8100 = 211900.
     /// </summary>
     private static int Encode(GameResult gameResult, int noOfRounds) {
-        if (gameResult.Equals(GameResult.Loss)) {
+        if (gameResult.Equals(GameResult.blackWin)) {
             return 0;
         }
-        if (gameResult.Equals(GameResult.Draw)) {
+        if (gameResult.Equals(GameResult.draw)) {
             return drawValue;
         }
 

@@ -11,7 +11,7 @@ public class Board3D {
     /// </summary>
     public PlayerColor Get(int m, int n, int h) {
         if (board3d[m][n][h] == null) {
-            return PlayerColor.NONE;
+            return PlayerColor.empty;
         } else {
             return board3d[m][n][h].GetColor();
         }

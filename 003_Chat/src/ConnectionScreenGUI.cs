@@ -75,7 +75,7 @@ public class ConnectionScreenGUI : MenuScreenGUIBase
 		skill = PlayerPrefs.GetInt("Skill");
 		boardLevel = GameDimensions.BoardLevel;
 		
-		GameInfo.gameMode = GameMode.Online;
+		GameInfo.gameMode = GameMode.network;
 	}
 	
 	
@@ -371,8 +371,8 @@ public class ConnectionScreenGUI : MenuScreenGUIBase
 	{
 		gameServer.Disconnect();
 		GameDimensions.Set(boardLevel);
-		PlayerInfo.SetPlayerName(PlayerColor.White, playerName, true);
-		PlayerInfo.SetApplicationUserColor(PlayerColor.White);
+		PlayerInfo.SetPlayerName(PlayerColor.white, playerName, true);
+		PlayerInfo.SetApplicationUserColor(PlayerColor.white);
 		PlayerPrefs.SetInt("Skill", skill);
 		base.ExitToMainMenu();
 	}

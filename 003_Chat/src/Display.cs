@@ -17,11 +17,11 @@ public class Display : MonoBehaviour {
         messageDisplay = transform.FindChild("Messages").GetComponent<GUIText>();
         turnDisplay.text = string.Empty;
         messageDisplay.text = string.Empty;
-        playerTurnLabels[PlayerColor.WHITE.GetHashCode()] = PlayerInfo.GetPlayerName(PlayerColor.WHITE) + " Turn";
-        playerTurnLabels[PlayerColor.BLACK.GetHashCode()] = PlayerInfo.GetPlayerName(PlayerColor.BLACK) + " Turn";
+        playerTurnLabels[PlayerColor.white.GetHashCode()] = PlayerInfo.GetPlayerName(PlayerColor.white) + " Turn";
+        playerTurnLabels[PlayerColor.black.GetHashCode()] = PlayerInfo.GetPlayerName(PlayerColor.black) + " Turn";
 
         // In single and online play, the local player's label is replaced by "Your Turn".
-        if (GameInfo.gameMode.Equals(GameMode.Single) || GameInfo.gameMode.Equals(GameMode.Online)) {
+        if (GameInfo.gameMode.Equals(GameMode.AI) || GameInfo.gameMode.Equals(GameMode.network)) {
             playerTurnLabels[PlayerInfo.GetApplicationUserColor().GetHashCode()] = "Your Turn";
         }
     }
@@ -30,11 +30,11 @@ public class Display : MonoBehaviour {
         current = player.GetHashCode();
         turnDisplay.text = playerTurnLabels[current];
         
-        if (GameInfo.gameMode.Equals(GameMode.Single)) {
+        if (GameInfo.gameMode.Equals(GameMode.AI)) {
             return;
         }
 
-        if (GameInfo.gameMode.Equals(GameMode.Online) && PlayerInfo.GetApplicationUserColor().Equals(player)) {
+        if (GameInfo.gameMode.Equals(GameMode.network) && PlayerInfo.GetApplicationUserColor().Equals(player)) {
             PrintMessage("You were randomly chosen to make the first move.");
             return;
         }

@@ -27,7 +27,7 @@ public abstract class GamePiece
         coords = new GameSpaceCoords(m, n, h);
 
         //set the opponent player
-        opponentColor = playerColor.Equals(PlayerColor.Black) ? PlayerColor.White : PlayerColor.Black;
+        opponentColor = playerColor.Equals(PlayerColor.black) ? PlayerColor.white : PlayerColor.black;
     }
 
     //create a clone of this piece

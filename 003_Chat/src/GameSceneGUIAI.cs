@@ -12,12 +12,12 @@ public class GameSceneGUIAI : GameSceneGUIStandalone {
 
     protected override string ToMessege(GameResult gameResult) {
         switch (gameResult) {
-            case GameResult.PlayerWon:
+            case GameResult.whiteWin:
                 // The top AI level gets the stronger message.
                 return GameInfo.AILevel < GameInfo.MaxAILevel ? "You Won!" : "You Won!!!";
-            case GameResult.AIWon:
+            case GameResult.blackWin:
                 return "You Lost...";
-            case GameResult.Draw:
+            case GameResult.draw:
                 return "Draw Game.";
             default:
                 Debug.LogError("Unexpected game result");
@@ -32,7 +32,7 @@ public class GameSceneGUIAI : GameSceneGUIStandalone {
 
         // Only wins use the big window; other results reset the default size, since the rect
         // persists between games.
-        if ( gameResult.Equals(GameResult.PlayerWon) )
+        if ( gameResult.Equals(GameResult.whiteWin) )
         {
             currentMsgWindowRect = bigMsgWindowRect;
 
@@ -154,7 +154,7 @@ public class GameSceneGUIAI : GameSceneGUIStandalone {
         // them per call.
         if (nextGameUpgradeAI) {
             GameInfo.AILevel++;
-            PlayerInfo.SetPlayerName( PlayerColor.Black, GameInfo.AIPlayerName, false );
+            PlayerInfo.SetPlayerName( PlayerColor.black, GameInfo.AIPlayerName, false );
         }
         else if (nextGameUpgradeBoard) {
             GameDimensions.Set( GameDimensions.BoardLevel + 1 );

@@ -46,15 +46,15 @@ public class GameSceneGUINetwork : GameSceneGUI
         //determine player and color
         if (PhotonNetwork.isMasterClient)
         {
-            myColor = PlayerColor.Black;
-            playerName = PlayerInfo.GetPlayerName(PlayerColor.Black);
-            otherPlayerName = PlayerInfo.GetPlayerName(PlayerColor.White);
+            myColor = PlayerColor.black;
+            playerName = PlayerInfo.GetPlayerName(PlayerColor.black);
+            otherPlayerName = PlayerInfo.GetPlayerName(PlayerColor.white);
         }
         else
         {
-            myColor = PlayerColor.White;
-            playerName = PlayerInfo.GetPlayerName(PlayerColor.White);
-            otherPlayerName = PlayerInfo.GetPlayerName(PlayerColor.Black);
+            myColor = PlayerColor.white;
+            playerName = PlayerInfo.GetPlayerName(PlayerColor.white);
+            otherPlayerName = PlayerInfo.GetPlayerName(PlayerColor.black);
         }
 
         //initialize GUI rects
@@ -151,11 +151,11 @@ public class GameSceneGUINetwork : GameSceneGUI
     {
         switch (gameResult)
         {
-            case GameResult.BlackWon:
-                return myColor.Equals(PlayerColor.Black) ? "You Won!" : (otherPlayerName + " Won.");
-            case GameResult.WhiteWon:
-                return myColor.Equals(PlayerColor.White) ? "You Won!" : (otherPlayerName + " Won.");
-            case GameResult.Draw:
+            case GameResult.blackWin:
+                return myColor.Equals(PlayerColor.black) ? "You Won!" : (otherPlayerName + " Won.");
+            case GameResult.whiteWin:
+                return myColor.Equals(PlayerColor.white) ? "You Won!" : (otherPlayerName + " Won.");
+            case GameResult.draw:
                 return "Draw Game.";
             default:
                 Debug.LogError("Unexpected game result");

@@ -9,11 +9,11 @@ public class GameSceneGUITwoPlayers : GameSceneGUIStandalone
     {
         switch (gameResult)
         {
-            case GameResult.BlackWon:
-                return PlayerInfo.GetPlayerName(PlayerColor.Black) + " Won!";
-            case GameResult.WhiteWon:
-                return PlayerInfo.GetPlayerName(PlayerColor.White) + " Won!";
-            case GameResult.Draw:
+            case GameResult.blackWin:
+                return PlayerInfo.GetPlayerName(PlayerColor.black) + " Won!";
+            case GameResult.whiteWin:
+                return PlayerInfo.GetPlayerName(PlayerColor.white) + " Won!";
+            case GameResult.draw:
                 return "Draw Game.";
             default:
                 Debug.LogError("Unexpected game result");

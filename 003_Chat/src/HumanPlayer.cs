@@ -90,7 +90,7 @@ public class HumanPlayer : PlayerControl
 		}
 		else
 		{
-			int playerSimpleCount = (GetGameLogic().CurrentPlayer().Equals(PlayerColor.White) ? 
+			int playerSimpleCount = (GetGameLogic().CurrentPlayer().Equals(PlayerColor.white) ? 
 																GetGameLogic().SimpleWhitePiecesCount() : 
 																GetGameLogic().SimpleBlackPiecesCount());
 	

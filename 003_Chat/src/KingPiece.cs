@@ -53,7 +53,7 @@ public class KingPiece : GamePiece
                         PlayerColor space = boardState.Get(newM, newN, newH);
 
                         //check if space empty
-                        if (space.Equals(PlayerColor.Neither))
+                        if (space.Equals(PlayerColor.empty))
                         {
                             normalMoves.Add(new GameSpaceCoords(newM, newN, newH));
                         }
@@ -112,7 +112,7 @@ public class KingPiece : GamePiece
                         PlayerColor landingColor = boardState.Get(landingM, landingN, landingH);
 
                         //check if space is the opponents and the one following is empty
-                        if (pieceColor.Equals(opponentColor) && landingColor.Equals(PlayerColor.Neither))
+                        if (pieceColor.Equals(opponentColor) && landingColor.Equals(PlayerColor.empty))
                         {
                             // The king always lands directly behind the captured piece, never
                             // farther along.
@@ -120,7 +120,7 @@ public class KingPiece : GamePiece
                             //only one hit is saved in a given direction
                             break;
                         }
-                        else if(!pieceColor.Equals(PlayerColor.Neither))
+                        else if(!pieceColor.Equals(PlayerColor.empty))
                         {
                             //if we found a blocking piece in a given direction, then just break and try a new one
                             break;

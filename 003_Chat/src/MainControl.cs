@@ -27,13 +27,13 @@ public class MainControl : Photon.MonoBehaviour
 	{
 		if (GameInfo.gameMode.Equals(GameMode.AI))
 		{
-			MakeFirstTurn(PlayerColor.White.GetHashCode());
+			MakeFirstTurn(PlayerColor.white.GetHashCode());
 		}
-		else if (GameInfo.gameMode.Equals(GameMode.Online) && PhotonNetwork.isMasterClient)
+		else if (GameInfo.gameMode.Equals(GameMode.network) && PhotonNetwork.isMasterClient)
 		{
 			gameObject.GetComponent<PhotonView>().RPC("MakeFirstTurn", PhotonTargets.All, RandomPlayer());
 		}
-		else if (GameInfo.gameMode.Equals(GameMode.TwoPlayers))
+		else if (GameInfo.gameMode.Equals(GameMode.twoPlayers))
 		{
 			MakeFirstTurn(RandomPlayer());
 		}
@@ -64,7 +64,7 @@ public class MainControl : Photon.MonoBehaviour
 	/// </summary>
 	private int RandomPlayer()
 	{
-		int playerCode = (UnityEngine.Random.Range(0, 2) == 0) ? PlayerColor.Black.GetHashCode() : PlayerColor.White.GetHashCode();
+		int playerCode = (UnityEngine.Random.Range(0, 2) == 0) ? PlayerColor.black.GetHashCode() : PlayerColor.white.GetHashCode();
 		return playerCode;
 	}
 	
@@ -73,11 +73,11 @@ public class MainControl : Photon.MonoBehaviour
 	{
 		// A code that is neither White nor Black logs an error and gives Empty, and the game is
 		// then built with Empty as the first player.
-		if (playerCode == PlayerColor.White.GetHashCode()) return PlayerColor.White;
-		if (playerCode == PlayerColor.Black.GetHashCode()) return PlayerColor.Black;
+		if (playerCode == PlayerColor.white.GetHashCode()) return PlayerColor.white;
+		if (playerCode == PlayerColor.black.GetHashCode()) return PlayerColor.black;
 		
 		Debug.LogError("Unknown player code.");
-		return PlayerColor.Empty;
+		return PlayerColor.empty;
 	}
 	
 	
@@ -87,28 +87,28 @@ public class MainControl : Photon.MonoBehaviour
 		PlayerControl[] pc = { null, null };
 		switch (GameInfo.gameMode)
 		{
-			case GameMode.TwoPlayers:
-				pc[PlayerColor.White.GetHashCode()] = gameObject.AddComponent<HumanPlayer>();
-				pc[PlayerColor.Black.GetHashCode()] = gameObject.AddComponent<HumanPlayer>();
+			case GameMode.twoPlayers:
+				pc[PlayerColor.white.GetHashCode()] = gameObject.AddComponent<HumanPlayer>();
+				pc[PlayerColor.black.GetHashCode()] = gameObject.AddComponent<HumanPlayer>();
 				gameObject.AddComponent<GameSceneGUITwoPlayers>();
 				break;
 			case GameMode.AI:
-				pc[PlayerColor.White.GetHashCode()] = gameObject.AddComponent<HumanPlayer>();
-				pc[PlayerColor.Black.GetHashCode()] = gameObject.AddComponent<AIPlayer>();
+				pc[PlayerColor.white.GetHashCode()] = gameObject.AddComponent<HumanPlayer>();
+				pc[PlayerColor.black.GetHashCode()] = gameObject.AddComponent<AIPlayer>();
 				gameObject.AddComponent<GameSceneGUIAI>();
 				break;
-			case GameMode.Online:
+			case GameMode.network:
 				// Online, each peer puts an OnlinePlayer on its own color and an EmptyPlayer on
 				// the remote one: the master plays White and the other client plays Black.
 				if (PhotonNetwork.isMasterClient)
 				{
-					pc[PlayerColor.White.GetHashCode()] = gameObject.AddComponent<OnlinePlayer>();
-					pc[PlayerColor.Black.GetHashCode()] = gameObject.AddComponent<EmptyPlayer>();
+					pc[PlayerColor.white.GetHashCode()] = gameObject.AddComponent<OnlinePlayer>();
+					pc[PlayerColor.black.GetHashCode()] = gameObject.AddComponent<EmptyPlayer>();
 				}
 				else
 				{	
-					pc[PlayerColor.White.GetHashCode()] = gameObject.AddComponent<EmptyPlayer>();
-					pc[PlayerColor.Black.GetHashCode()] = gameObject.AddComponent<OnlinePlayer>();
+					pc[PlayerColor.white.GetHashCode()] = gameObject.AddComponent<EmptyPlayer>();
+					pc[PlayerColor.black.GetHashCode()] = gameObject.AddComponent<OnlinePlayer>();
 				}
 				gameObject.AddComponent<GameSceneGUINetwork>();
 				break;
@@ -118,8 +118,8 @@ public class MainControl : Photon.MonoBehaviour
 				break;
 		}
 		
-		pc[PlayerColor.White.GetHashCode()].Initialize(PlayerColor.White, game);
-		pc[PlayerColor.Black.GetHashCode()].Initialize(PlayerColor.Black, game);
+		pc[PlayerColor.white.GetHashCode()].Initialize(PlayerColor.white, game);
+		pc[PlayerColor.black.GetHashCode()].Initialize(PlayerColor.black, game);
 	}
 	
 	

@@ -306,7 +306,7 @@ public abstract class MenuScreenGUIBase : ScreenGUIBase
 			enableGUI = false;
 
 			// save player 1 (host) name in preferences.
-			PlayerPrefs.SetString("Name", PlayerInfo.GetPlayerName(PlayerColor.BlackStone));
+			PlayerPrefs.SetString("Name", PlayerInfo.GetPlayerName(PlayerColor.white));
 			PlayerPrefs.Save();
 			
 			if (GameSettingsEnabled())

@@ -279,8 +279,8 @@ public class MultiplayerServer : Photon.PunBehaviour
 		if(PhotonNetwork.room.playerCount == 2)		//It joins a fresh new Room, but not for the first time	(with one player)
 		{
 			Debug.Log("Joined Room.");
-			PlayerInfo.SetPlayerName(PlayerColor.White, CheckIdenticalName(PhotonNetwork.playerName));
-			PlayerInfo.SetApplicationUserColor(PlayerColor.White);
+			PlayerInfo.SetPlayerName(PlayerColor.white, CheckIdenticalName(PhotonNetwork.playerName));
+			PlayerInfo.SetApplicationUserColor(PlayerColor.white);
 		}
 	}
 	
@@ -288,8 +288,8 @@ public class MultiplayerServer : Photon.PunBehaviour
 	{
 		// Closing the room keeps a third player out once the second has arrived.
 		PhotonNetwork.room.open = false;
-		PlayerInfo.SetPlayerName(PlayerColor.White, CheckIdenticalName(newPlayer.name));
-		PlayerInfo.SetApplicationUserColor(PlayerColor.Black);
+		PlayerInfo.SetPlayerName(PlayerColor.white, CheckIdenticalName(newPlayer.name));
+		PlayerInfo.SetApplicationUserColor(PlayerColor.black);
 
 		PhotonView servPhotonView = GetComponent<PhotonView>();
 		servPhotonView.RPC("StartGame", PhotonTargets.All);
@@ -318,7 +318,7 @@ public class MultiplayerServer : Photon.PunBehaviour
 		PhotonNetwork.room.customProperties.TryGetValue("dim", out dim);
 		GameDimensions.Set((int)dim);
 		
-		PlayerInfo.SetPlayerName(PlayerColor.Black, PhotonNetwork.masterClient.name);
+		PlayerInfo.SetPlayerName(PlayerColor.black, PhotonNetwork.masterClient.name);
 		Application.LoadLevel(gameLevelName);
 	}
 	

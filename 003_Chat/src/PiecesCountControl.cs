@@ -14,10 +14,10 @@ public class PiecesCountControl : MonoBehaviour
         /// </summary>
         public Info(int simpleWhitePieces, int kingWhitePieces, int simpleBlackPieces, int kingBlackPieces) {
             counters = new int[][] { new int[2], new int[2] };
-            counters[PlayerColor.White.GetHashCode()][GamePieceType.Simple.GetHashCode()] = simpleWhitePieces;
-            counters[PlayerColor.White.GetHashCode()][GamePieceType.King.GetHashCode()] = kingWhitePieces;
-            counters[PlayerColor.Black.GetHashCode()][GamePieceType.Simple.GetHashCode()] = simpleBlackPieces;
-            counters[PlayerColor.Black.GetHashCode()][GamePieceType.King.GetHashCode()] = kingBlackPieces;
+            counters[PlayerColor.white.GetHashCode()][GamePieceType.simplePiece.GetHashCode()] = simpleWhitePieces;
+            counters[PlayerColor.white.GetHashCode()][GamePieceType.kingPiece.GetHashCode()] = kingWhitePieces;
+            counters[PlayerColor.black.GetHashCode()][GamePieceType.simplePiece.GetHashCode()] = simpleBlackPieces;
+            counters[PlayerColor.black.GetHashCode()][GamePieceType.kingPiece.GetHashCode()] = kingBlackPieces;
         }
         public int Get(PlayerColor player, GamePieceType pieceType) {
             return counters[player.GetHashCode()][pieceType.GetHashCode()];

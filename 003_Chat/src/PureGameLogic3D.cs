@@ -2,8 +2,6 @@ using System;
 using System.Collections;
 using UnityEngine;
 
-public enum PlayerColor {Black, White}
-public enum GameResult {BlackWins, WhiteWins, Draw, NotFinished}
 
 public class PureGameLogic3D
 {
@@ -20,7 +18,7 @@ public class PureGameLogic3D
 	private PlayerColor currentPlayer;
 	private ArrayList[] playersPieces = new ArrayList[] {new ArrayList(), new ArrayList()};
 	private int[] kingPiecesCount = new int[2] {0, 0};
-	private GameResult gameResult = GameResult.NotFinished;
+	private GameResult gameResult = GameResult.notFinished;
 
 	// Available Moves
 	private GamePieceMoves[] playerAvailableMoves;
@@ -94,22 +92,22 @@ public class PureGameLogic3D
 
 	public int SimpleWhitePiecesCount()
 	{
-		return playersPieces[(int)PlayerColor.White].Count - kingPiecesCount[(int)PlayerColor.White];
+		return playersPieces[(int)PlayerColor.white].Count - kingPiecesCount[(int)PlayerColor.white];
 	}
 
 	public int SimpleBlackPiecesCount()
 	{
-		return playersPieces[(int)PlayerColor.Black].Count - kingPiecesCount[(int)PlayerColor.Black];
+		return playersPieces[(int)PlayerColor.black].Count - kingPiecesCount[(int)PlayerColor.black];
 	}
 
 	public int KingWhitePiecesCount()
 	{
-		return kingPiecesCount[(int)PlayerColor.White];
+		return kingPiecesCount[(int)PlayerColor.white];
 	}
 
 	public int KingBlackPiecesCount()
 	{
-		return kingPiecesCount[(int)PlayerColor.Black];
+		return kingPiecesCount[(int)PlayerColor.black];
 	}
 
 	public int PiecesCount()
@@ -129,7 +127,7 @@ public class PureGameLogic3D
 
 	public bool IsFinished()
 	{
-		return !gameResult.Equals(GameResult.NotFinished);
+		return !gameResult.Equals(GameResult.notFinished);
 	}
 
 	public GameResult GetResult()
@@ -315,20 +313,20 @@ public class PureGameLogic3D
 	
 	private void EndTurn()
 	{
-		currentPlayer = (currentPlayer.Equals(PlayerColor.Black) ? 
-										 PlayerColor.White : PlayerColor.Black);
+		currentPlayer = (currentPlayer.Equals(PlayerColor.black) ? 
+										 PlayerColor.white : PlayerColor.black);
 		// The player now to move loses when they have no pieces or no moves.
 		if(CalculateAvailableMoves() == null) // If player has no pieces or no moves
 		{
-			gameResult = currentPlayer.Equals(PlayerColor.Black) ? 
-											GameResult.WhiteWins : GameResult.BlackWins;
+			gameResult = currentPlayer.Equals(PlayerColor.black) ? 
+											GameResult.whiteWin : GameResult.blackWin;
 		}
 		else if(staticTurnsCount == numberOfStaticRoundsForDraw * 2 ||
 			      (staticTurnsCount == numberOfStaticRoundsForDraw * 2 - 1 && 
 			       !isHitMove && 
 			       playersPieces[(int)currentPlayer].Count == kingPiecesCount[(int)currentPlayer]))
 		{	
-			gameResult = GameResult.Draw;
+			gameResult = GameResult.draw;
 			playerAvailableMoves = null; // To prevent from starting next turn
 		}
 	}
@@ -352,8 +350,8 @@ public class PureGameLogic3D
 			{
 				for(int h = (m + 1) % 2; h < GameDimensions.H; h += 2)
 				{
-					board3d[m][n][h] = new SimplePiece(PlayerColor.Black, m, n, h);
-					playersPieces[(int)PlayerColor.Black].Add(board3d[m][n][h]);
+					board3d[m][n][h] = new SimplePiece(PlayerColor.white, m, n, h);
+					playersPieces[(int)PlayerColor.white].Add(board3d[m][n][h]);
 				}
 			}
 		}
@@ -364,8 +362,8 @@ public class PureGameLogic3D
 			{
 				for(int h = (m + 1) % 2; h < GameDimensions.H; h += 2)
 				{
-					board3d[m][n][h] = new SimplePiece(PlayerColor.White, m, n, h);
-					playersPieces[(int)PlayerColor.White].Add(board3d[m][n][h]);
+					board3d[m][n][h] = new SimplePiece(PlayerColor.black, m, n, h);
+					playersPieces[(int)PlayerColor.black].Add(board3d[m][n][h]);
 				}
 			}
 		}

@@ -10,7 +10,7 @@ public class SimplePiece : GamePiece
     public SimplePiece (PlayerColor color, int m, int n, int h) : base(color, m, n, h)
     {    
         // White moves toward increasing m, Black toward decreasing m.
-        direction = color.Equals(PlayerColor.White) ? 1 : -1;
+        direction = color.Equals(PlayerColor.white) ? 1 : -1;
     }
 
     public override GamePiece ClonedCopy()
@@ -40,7 +40,7 @@ public class SimplePiece : GamePiece
                 PlayerColor space = boardState.Get(coords.m+direction, newN, newH);
 
                 //check if space empty
-                if (space.Equals(PlayerColor.Neither))
+                if (space.Equals(PlayerColor.empty))
                     normalMoves.Add(new GameSpaceCoords(coords.m+direction, newN, newH));
             }
         }
@@ -82,7 +82,7 @@ public class SimplePiece : GamePiece
                 PlayerColor landingColor = boardState.Get(landingM, landingN, landingH);
 
                 //check if space is the opponents and the one following is empty
-                if (pieceColor.Equals(opponentColor) && landingColor.Equals(PlayerColor.Neither))
+                if (pieceColor.Equals(opponentColor) && landingColor.Equals(PlayerColor.empty))
                 {
                     hitMoves.Add(new GameSpaceCoords(landingM, landingN, landingH));
                 }

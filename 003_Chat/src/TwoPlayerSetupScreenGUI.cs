@@ -19,16 +19,16 @@ public class TwoPlayerSetupScreenGUI : MenuScreenGUIBase
 		                                   (DynamicRectBase) new FixedAspectBoundedRect(0.5f, 0.45f, twoPlayerMenuWidth, menuHeightP, menuWidthBound, 1.0f, maxMenuWidthDefaultPixels, TextAnchor.MiddleCenter));
 		
 		// combine the defaults with the users game mode decision.
-		GameInfo.gameMode = GameMode.TwoPlayerGame;
+		GameInfo.gameMode = GameMode.twoPlayers;
 		
 		// get playername as set from last time.
-		player1Name = PlayerInfo.GetPlayerName(PlayerColor.BlackStone); // (for black stone)
+		player1Name = PlayerInfo.GetPlayerName(PlayerColor.white); // (for white stone)
 
 		// init textual field only once.
 		if (player2Name == null)
 		{
-			// player 2 (for white stone).
-			player2Name = PlayerInfo.GetPlayerName(PlayerColor.WhiteStone); 
+			// player 2 (for black stone).
+			player2Name = PlayerInfo.GetPlayerName(PlayerColor.black); 
 		}
 	}
 	
@@ -40,12 +40,12 @@ public class TwoPlayerSetupScreenGUI : MenuScreenGUIBase
 
 			player1Name = LabeledTextField("Player 1 Name:", player1Name, DPIHandler.ScaledFontSize(textFieldWidth));
 			// Written back on every pass so the stored names always match the fields.
-			PlayerInfo.SetPlayerName(PlayerColor.BlackStone, player1Name, true);
+			PlayerInfo.SetPlayerName(PlayerColor.white, player1Name, true);
 			int spaceLength = dynamicGuiSpace.GetSizeScreenPixels();
 			GUILayout.Space(spaceLength);
 
 			player2Name = LabeledTextField("Player 2 Name:", player2Name, DPIHandler.ScaledFontSize(textFieldWidth));
-			PlayerInfo.SetPlayerName(PlayerColor.WhiteStone, player2Name, true);
+			PlayerInfo.SetPlayerName(PlayerColor.black, player2Name, true);
 			GUILayout.Space(spaceLength);
 		
 			boardLevel = MultipleChoiceTextField("Board Dimentions:", GameDimensions.boardNames, DPIHandler.ScaledFontSize(textFieldWidth), boardLevel);
