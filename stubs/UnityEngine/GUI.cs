@@ -138,8 +138,8 @@ namespace UnityEngine
         public static void FlexibleSpace() { }
         public static void BeginArea(Rect screenRect) { }
         public static void EndArea() { }
-        public static void BeginHorizontal(params GUILayoutOption[] options) { Recorder.Flush(); }
-        public static void EndHorizontal() { Recorder.Flush(); }
+        public static void BeginHorizontal(params GUILayoutOption[] options) { Recorder.Flush(); Recorder.depth++; }
+        public static void EndHorizontal() { Recorder.depth--; Recorder.Flush(); }
         public static void BeginVertical(params GUILayoutOption[] options) { Recorder.Flush(); }
         public static void EndVertical() { Recorder.Flush(); }
         public static Vector2 BeginScrollView(Vector2 scrollPosition, params GUILayoutOption[] options) { Recorder.Flush(); return scrollPosition; }
@@ -153,6 +153,7 @@ namespace UnityEngine
         static List<string> row = new List<string>();
         static string indent = "";
         static string lastLabel;
+        internal static int depth;
 
         internal static string pressText;
         internal static int pressOccurrence, pressSeen;
@@ -166,9 +167,14 @@ namespace UnityEngine
             row.Clear();
             indent = "";
             lastLabel = null;
+            depth = 0;
         }
 
-        internal static void Add(string item) { row.Add(item); }
+        internal static void Add(string item)
+        {
+            row.Add(item);
+            if (depth <= 0) Flush();
+        }
 
         internal static void Flush()
         {
@@ -206,10 +212,13 @@ namespace UnityEngine
             Flush();
             lines.Add(indent + "+-- window: " + title.Replace("\n", " ") + " --");
             string outer = indent;
+            int outerDepth = depth;
             indent += "| ";
+            depth = 0;
             Host.Guard(() => { func(id); return null; });
             Flush();
             indent = outer;
+            depth = outerDepth;
             lines.Add(indent + "+--");
         }
     }

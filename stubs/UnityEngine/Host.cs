@@ -23,7 +23,7 @@ namespace UnityEngine
 
         public static long FrameCount { get; private set; }
         public static double Now { get { return FrameCount * Step; } }
-        public static bool QuitRequested { get; internal set; }
+        public static bool QuitRequested { get; set; }
         public static readonly List<string> Errors = new List<string>();
         /// <summary>Runs at the start of every frame, after a pending scene load (the Photon stand-in's dispatch).</summary>
         public static event Action BeforeFrame;
