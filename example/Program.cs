@@ -152,7 +152,13 @@ public static class BoardView
         string at = c[0] + " " + c[1] + " " + c[2];
         if (go.tag == "Marker") return at;
         Color color = go.GetComponent<Renderer>().material.color;
-        string side = color.r + color.g + color.b > 1.5f ? "white" : "black";
+        string side = "?";
+        foreach (PlayerColor player in new[] { PlayerColor.white, PlayerColor.black })
+        {
+            Color own = GameColors.PlayerDisplayColor(player);
+            if (color.Equals(own)) side = player.ToString();
+            else if (color.Equals(Color.Lerp(go.GetComponent<GameObjectHighlightController>().highlightColor, own, 0.5f))) side = player + " (picked)";
+        }
         return side + (go.name.StartsWith("King") ? " king " : " ") + at;
     }
 

@@ -139,8 +139,10 @@ public static class Scenes
         Board3DRenderer renderer = board.AddComponent<Board3DRenderer>();
         renderer.simplePiece = Piece("Piece", 0.3f);
         renderer.upgradedPiece = Piece("King", 0.45f);
-        renderer.highlightedCell = Host.Prefab(Solid("Marker", null, new Vector3(0.3f, 0.3f, 0.3f)));
+        renderer.highlightedCell = Solid("Marker", null, new Vector3(0.3f, 0.3f, 0.3f));
         renderer.highlightedCell.tag = "Marker";
+        renderer.highlightedCell.AddComponent<Collider>();
+        Host.Prefab(renderer.highlightedCell);
         GameObject plane = Obj("Transparent Plane");
         Solid("Face Up", plane.transform, Vector3.one);
         Solid("Face Down", plane.transform, Vector3.one);

@@ -1,6 +1,4 @@
-using System.Collections;
 using System.Linq;
-using System.Reflection;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -8,28 +6,9 @@ using Xunit;
 /// <summary>J5, the rules, through PureGameLogic3D as the game and the AI use it.</summary>
 public class RulesTests
 {
-    /// <summary>A game set up on the small board with the given pieces, e.g. "W 1 1 2" or "BK 3 2 2" (m n h).</summary>
-    class Position : PureGameLogic3D
+    static PureGameLogic3D Position(PlayerColor toMove, params string[] pieces)
     {
-        public Position(PlayerColor toMove, params string[] pieces)
-        {
-            FieldInfo Field(string name) => typeof(PureGameLogic3D).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance);
-            Field("currentPlayer").SetValue(this, toMove);
-            ArrayList[] lists = (ArrayList[])Field("playersPieces").GetValue(this);
-            int[] kings = (int[])Field("kingPiecesCount").GetValue(this);
-            foreach (string p in pieces)
-            {
-                string[] f = p.Split(' ');
-                PlayerColor c = f[0][0] == 'W' ? PlayerColor.white : PlayerColor.black;
-                int m = int.Parse(f[1]), n = int.Parse(f[2]), h = int.Parse(f[3]);
-                GamePiece piece = f[0].EndsWith("K") ? new KingPiece(c, m, n, h) : new SimplePiece(c, m, n, h);
-                board3d[m][n][h] = piece;
-                lists[(int)c].Add(piece);
-                if (!piece.IsSimple()) kings[(int)c]++;
-            }
-            Field("initialPiecesCount").SetValue(this, PiecesCount());
-            CalculateAvailableMoves();
-        }
+        return Positions.SetUp(new PureGameLogic3D(), toMove, pieces);
     }
 
     static GameSpaceCoords C(int m, int n, int h) { return new GameSpaceCoords(m, n, h); }
@@ -62,7 +41,7 @@ public class RulesTests
     [Fact]
     public void SimplePieceMovesOneLayerForwardDiagonallyAndPassesTheTurn()
     {
-        PureGameLogic3D game = new Position(PlayerColor.white, "W 1 1 2", "B 4 1 2");
+        PureGameLogic3D game = Position(PlayerColor.white, "W 1 1 2", "B 4 1 2");
         Assert.Equal(new[] { "[1][1][2]->[2][0][1]", "[1][1][2]->[2][0][3]", "[1][1][2]->[2][2][1]", "[1][1][2]->[2][2][3]" }, Destinations(game));
         Assert.Null(game.MovePiece(C(1, 1, 2), C(2, 2, 3)));
         Assert.Equal(PlayerColor.black, game.CurrentPlayer());
@@ -72,7 +51,7 @@ public class RulesTests
     [Fact]
     public void CaptureIsCompulsoryAndRemovesTheJumpedPiece()
     {
-        PureGameLogic3D game = new Position(PlayerColor.white, "W 1 1 1", "W 0 3 1", "B 2 2 2", "B 5 0 0");
+        PureGameLogic3D game = Position(PlayerColor.white, "W 1 1 1", "W 0 3 1", "B 2 2 2", "B 5 0 0");
         Assert.True(game.IsHitMove());
         Assert.Equal(new[] { "[1][1][1]->[3][3][3]" }, Destinations(game));
         Assert.Null(game.MovePiece(C(1, 1, 1), C(3, 3, 3)));
@@ -83,7 +62,7 @@ public class RulesTests
     [Fact]
     public void MultipleJumpGoesOnWithTheSamePiece()
     {
-        PureGameLogic3D game = new Position(PlayerColor.white, "W 0 1 1", "B 1 2 2", "B 3 2 2", "B 5 0 0");
+        PureGameLogic3D game = Position(PlayerColor.white, "W 0 1 1", "B 1 2 2", "B 3 2 2", "B 5 0 0");
         GamePieceMoves next = game.MovePiece(C(0, 1, 1), C(2, 3, 3));
         Assert.NotNull(next);
         Assert.Equal("[2][3][3]", next.gamePiece.Coords().ToString());
@@ -97,7 +76,7 @@ public class RulesTests
     [Fact]
     public void CrowningOnTheLastLayerEndsTheTurn()
     {
-        PureGameLogic3D game = new Position(PlayerColor.white, "W 4 1 1", "B 3 3 3");
+        PureGameLogic3D game = Position(PlayerColor.white, "W 4 1 1", "B 3 3 3");
         Assert.Null(game.MovePiece(C(4, 1, 1), C(5, 2, 2)));
         Assert.Equal(1, game.KingWhitePiecesCount());
         Assert.Equal(0, game.SimpleWhitePiecesCount());
@@ -107,7 +86,7 @@ public class RulesTests
     [Fact]
     public void KingMovesSeveralCellsAlongTheSpaceDiagonalsUntilBlocked()
     {
-        PureGameLogic3D game = new Position(PlayerColor.white, "WK 0 0 0", "B 3 3 3", "B 5 3 0");
+        PureGameLogic3D game = Position(PlayerColor.white, "WK 0 0 0", "B 3 3 3", "B 5 3 0");
         Assert.Equal(new[] { "[0][0][0]->[1][1][1]", "[0][0][0]->[2][2][2]" }, Destinations(game));
         Assert.Null(game.MovePiece(C(0, 0, 0), C(2, 2, 2)));
         Assert.Equal(9, game.GetNumberOfStaticTurnsLeft());
@@ -116,7 +95,7 @@ public class RulesTests
     [Fact]
     public void FiveRoundsOfKingMovesWithoutCaptureEndInADraw()
     {
-        PureGameLogic3D game = new Position(PlayerColor.white, "WK 0 0 0", "BK 5 3 0");
+        PureGameLogic3D game = Position(PlayerColor.white, "WK 0 0 0", "BK 5 3 0");
         GameSpaceCoords[] white = { C(1, 1, 1), C(0, 0, 0) }, black = { C(4, 2, 1), C(5, 3, 0) };
         for (int turn = 0; turn < 9; turn++)
         {
@@ -132,7 +111,7 @@ public class RulesTests
     [Fact]
     public void SideThatCannotMoveLoses()
     {
-        PureGameLogic3D game = new Position(PlayerColor.black, "W 4 0 0", "B 5 1 1", "B 3 3 3");
+        PureGameLogic3D game = Position(PlayerColor.black, "W 4 0 0", "B 5 1 1", "B 3 3 3");
         Assert.Null(game.MovePiece(C(3, 3, 3), C(2, 2, 2)));
         Assert.True(game.IsFinished());
         Assert.Equal(GameResult.blackWin, game.GetResult());

@@ -239,9 +239,9 @@ public class AIPlayer : PlayerControl
 		{
 			// When a jump is pending, the side to move is credited with one extra piece.
 			nextJumpBonus = (game.IsHitMove()? (game.CurrentPlayer().Equals(PlayerColor.black)?1: -1) : 0);
-			float materialScore = game.SimpleWhitePiecesCount() -
-				game.SimpleBlackPiecesCount() + 
-				(game.KingWhitePiecesCount() - game.KingBlackPiecesCount()) * kingFactor + nextJumpBonus;
+			float materialScore = game.SimpleBlackPiecesCount() -
+				game.SimpleWhitePiecesCount() + 
+				(game.KingBlackPiecesCount() - game.KingWhitePiecesCount()) * kingFactor + nextJumpBonus;
 			// Material counts tenfold. The advantage bonus grows as pieces come off, so trades are
 			// favoured when ahead and avoided when behind.
 			finalScore = (materialScore * 10f) + (AdvatageBonus(game, materialScore));
