@@ -94,11 +94,15 @@ public static class Program
             case "server":
                 if (w[1] == "players") PhotonHost.OtherPlayersOnline = int.Parse(w[2]);
                 else if (w[1] == "drop") PhotonHost.LoseConnection();
-                else { PhotonHost.Unreachable = w[1] == "unreachable"; PhotonHost.Full = w[1] == "full"; }
+                else if (w[1] == "refuse-rooms") PhotonHost.RefuseNewRooms = true;
+                else { PhotonHost.Unreachable = w[1] == "unreachable"; PhotonHost.Full = w[1] == "full"; PhotonHost.RefuseNewRooms = false; }
+                break;
+            case "room" when w[1] == "close":
+                PhotonHost.CloseRoom(w[2]);
                 break;
             case "room":
                 ExitGames.Client.Photon.Hashtable props = new ExitGames.Client.Photon.Hashtable();
-                if (w.Length > 5 && w[5] != "noprops") { props["name"] = w[2]; props["skill"] = int.Parse(w[3]); props["dim"] = int.Parse(w[4]); }
+                if (w[3] != "noprops") { props["name"] = w[2]; props["skill"] = int.Parse(w[3]); props["dim"] = int.Parse(w[4]); }
                 PhotonHost.AddRoom(w[1], w[2], props, !line.EndsWith("closed"));
                 break;
             case "other":

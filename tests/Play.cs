@@ -21,6 +21,9 @@ public static class Play
         Host.Errors.Clear();
         Host.Seed(seed);
         Host.SetScreen(800, 480, 160, ScreenOrientation.Landscape);
+        Host.LoadScene(0);
+        Host.Frame();
+        if (scene == 0) return;
         Host.LoadScene(scene);
         Host.Frame();
     }

@@ -99,16 +99,16 @@ public class MainControl : Photon.MonoBehaviour
 				break;
 			case GameMode.network:
 				// Online, each peer puts an OnlinePlayer on its own color and an EmptyPlayer on
-				// the remote one: the master plays White and the other client plays Black.
+				// the remote one: the master plays Black and the other client plays White.
 				if (PhotonNetwork.isMasterClient)
 				{
-					pc[PlayerColor.white.GetHashCode()] = gameObject.AddComponent<OnlinePlayer>();
-					pc[PlayerColor.black.GetHashCode()] = gameObject.AddComponent<EmptyPlayer>();
+					pc[PlayerColor.black.GetHashCode()] = gameObject.AddComponent<OnlinePlayer>();
+					pc[PlayerColor.white.GetHashCode()] = gameObject.AddComponent<EmptyPlayer>();
 				}
 				else
 				{	
-					pc[PlayerColor.white.GetHashCode()] = gameObject.AddComponent<EmptyPlayer>();
-					pc[PlayerColor.black.GetHashCode()] = gameObject.AddComponent<OnlinePlayer>();
+					pc[PlayerColor.black.GetHashCode()] = gameObject.AddComponent<EmptyPlayer>();
+					pc[PlayerColor.white.GetHashCode()] = gameObject.AddComponent<OnlinePlayer>();
 				}
 				gameObject.AddComponent<GameSceneGUINetwork>();
 				break;

@@ -60,10 +60,10 @@ public class MultiplayerServer : Photon.PunBehaviour
 		{
 			// A full server is reported at once and never retried.
 			case DisconnectCause.DisconnectByServerUserLimit:
-				SendMessage("Server Full");
+				SendMessage("ServerFull");
 				break;
 			case DisconnectCause.MaxCcuReached:                       //HIT: IP LIMITATION
-				SendMessage("Server Full");
+				SendMessage("ServerFull");
 				break;
 			default:
 				CaseFailedToConnect();

@@ -38,7 +38,8 @@ public class OnlinePlayer : HumanPlayer
 	private bool IsAllowedRemoteMove(GameSpaceCoords current, GameSpaceCoords destination)
 	{
 		GameLogic3D game = GetGameLogic();
-		if(game == null || game.IsFinished() || !game.CurrentPlayer().Equals(GetPlayerColor()))
+		// A relayed move is always the other colour's, so it is refused on this player's own turn.
+		if(game == null || game.IsFinished() || game.CurrentPlayer().Equals(GetPlayerColor()))
 			return false;
 
 		// Mid-chain, only the capturing piece's further targets are accepted.

@@ -147,9 +147,9 @@ public static class PhotonNetwork
     {
         PhotonHost.Later(() =>
         {
-            if (!connected || inRoom)
+            if (!connected || inRoom || PhotonHost.RefuseNewRooms)
             {
-                PhotonHost.Callback(b => b.OnPhotonCreateRoomFailed(new object[] { 32766, "Not connected to the lobby" }));
+                PhotonHost.Callback(b => b.OnPhotonCreateRoomFailed(new object[] { 32766, "The server refused the room" }));
                 return;
             }
             Room r = new Room { name = string.IsNullOrEmpty(roomName) ? "room-" + (++PhotonHost.roomCounter) : roomName, master = player };

@@ -11,9 +11,9 @@ public static class PhotonHost
 {
     internal static List<Room> rooms = new List<Room>();
     internal static int roomCounter;
-    static List<Action> pending = new List<Action>();
+    static List<(long frame, Action action)> pending = new List<(long, Action)>();
 
-    public static bool Unreachable, Full;
+    public static bool Unreachable, Full, RefuseNewRooms;
     /// <summary>Players connected to the server besides this client and those in rooms.</summary>
     public static int OtherPlayersOnline;
     /// <summary>Every RPC that went to the other player, as "Name(arg, ...)", in order.</summary>
@@ -24,13 +24,17 @@ public static class PhotonHost
         UnityEngine.Host.BeforeFrame += Dispatch;
     }
 
-    internal static void Later(Action action) { pending.Add(action); }
+    /// <summary>Runs on the next frame, never in the one that asked.</summary>
+    internal static void Later(Action action)
+    {
+        pending.Add((UnityEngine.Host.InFrame ? UnityEngine.Host.FrameCount : UnityEngine.Host.FrameCount - 1, action));
+    }
 
     static void Dispatch()
     {
-        List<Action> now = pending;
-        pending = new List<Action>();
-        foreach (Action a in now) a();
+        List<(long frame, Action action)> now = pending.FindAll(p => p.frame < UnityEngine.Host.FrameCount);
+        pending.RemoveAll(p => p.frame < UnityEngine.Host.FrameCount);
+        foreach (var p in now) p.action();
     }
 
     internal static void Callback(Action<Photon.PunBehaviour> call)
@@ -89,6 +93,18 @@ public static class PhotonHost
 
     // ---- host side ----
 
+    /// <summary>A fresh server: no rooms, no answers pending, this client disconnected.</summary>
+    public static void Reset()
+    {
+        PhotonNetwork.connected = PhotonNetwork.connecting = false;
+        PhotonNetwork.room = null;
+        rooms.Clear();
+        pending.Clear();
+        SentToOther.Clear();
+        Unreachable = Full = RefuseNewRooms = false;
+        OtherPlayersOnline = 0;
+    }
+
     /// <summary>A room another player made, with its custom properties, open or closed.</summary>
     public static void AddRoom(string roomName, string playerName, ExitGames.Client.Photon.Hashtable properties, bool open)
     {
@@ -97,6 +113,12 @@ public static class PhotonHost
         r.SetCustomProperties(properties);
         rooms.Add(r);
         Later(() => { if (PhotonNetwork.connected && !PhotonNetwork.inRoom) Callback(b => b.OnReceivedRoomListUpdate()); });
+    }
+
+    /// <summary>A listed room closes on the server; the lobby hears of it with the next list update.</summary>
+    public static void CloseRoom(string roomName)
+    {
+        foreach (Room r in rooms.Where(x => x.name == roomName)) r.open = false;
     }
 
     /// <summary>Another player joins this client's room.</summary>

@@ -22,6 +22,8 @@ namespace UnityEngine
         internal static double levelLoadTime;
 
         public static long FrameCount { get; private set; }
+        /// <summary>True while a frame runs; false between frames, when the host gives input.</summary>
+        public static bool InFrame { get; private set; }
         public static double Now { get { return FrameCount * Step; } }
         public static bool QuitRequested { get; set; }
         public static readonly List<string> Errors = new List<string>();
@@ -124,6 +126,12 @@ namespace UnityEngine
 
         /// <summary>One frame: scene load, Start, FixedUpdate, Update, coroutines, one OnGUI pass, then time moves on.</summary>
         public static void Frame()
+        {
+            InFrame = true;
+            try { RunFrame(); } finally { InFrame = false; }
+        }
+
+        static void RunFrame()
         {
             if (pendingLevel.HasValue)
             {
