@@ -41,8 +41,7 @@ public static class PhotonHost
     {
         foreach (Photon.PunBehaviour b in UnityEngine.Host.FindAll<Photon.PunBehaviour>())
         {
-            try { call(b); }
-            catch (Exception e) { Debug.LogError(e.GetType().Name + ": " + e.Message + "\n" + e.StackTrace); }
+            UnityEngine.Host.Guard(() => { call(b); return null; });
         }
     }
 
@@ -82,8 +81,7 @@ public static class PhotonHost
                     .FirstOrDefault(x => x.Name == method && x.GetCustomAttribute<PunRPC>() != null && x.GetParameters().Length == args.Length);
                 if (m == null) continue;
                 object[] converted = m.GetParameters().Select((p, i) => Convert.ChangeType(args[i], p.ParameterType, CultureInfo.InvariantCulture)).ToArray();
-                try { m.Invoke(mb, converted); }
-                catch (TargetInvocationException e) { Debug.LogError(e.InnerException.GetType().Name + ": " + e.InnerException.Message + "\n" + e.InnerException.StackTrace); }
+                UnityEngine.Host.Guard(() => m.Invoke(mb, converted));
                 found = true;
                 break;
             }

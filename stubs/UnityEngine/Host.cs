@@ -70,7 +70,8 @@ namespace UnityEngine
             return go;
         }
 
-        internal static object Guard(Func<object> call)
+        /// <summary>Runs a script's code as the engine does: an exception is logged and the frame goes on.</summary>
+        public static object Guard(Func<object> call)
         {
             try { return call(); }
             catch (Exception e)
@@ -120,8 +121,7 @@ namespace UnityEngine
 
         static List<MonoBehaviour> Running()
         {
-            return objects.Where(g => g.activeInHierarchy).SelectMany(g => g.components).OfType<MonoBehaviour>()
-                .Where(mb => mb.awoken && mb.started && mb.enabled).ToList();
+            return FindAll<MonoBehaviour>().Where(mb => mb.awoken && mb.started && mb.enabled).ToList();
         }
 
         /// <summary>One frame: scene load, Start, FixedUpdate, Update, coroutines, one OnGUI pass, then time moves on.</summary>
@@ -153,8 +153,7 @@ namespace UnityEngine
             nextEvent = null;
 
             List<MonoBehaviour> starting;
-            while ((starting = objects.Where(g => g.activeInHierarchy).SelectMany(g => g.components).OfType<MonoBehaviour>()
-                       .Where(mb => mb.awoken && !mb.started && mb.enabled).ToList()).Count > 0)
+            while ((starting = FindAll<MonoBehaviour>().Where(mb => mb.awoken && !mb.started && mb.enabled).ToList()).Count > 0)
                 foreach (MonoBehaviour mb in starting) { mb.started = true; Call(mb, "Start"); }
 
             foreach (MonoBehaviour mb in Running()) if (mb.gameObject.inScene) Call(mb, "FixedUpdate");
