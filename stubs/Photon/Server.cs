@@ -164,6 +164,4 @@ public static class PhotonHost
             Callback(b => b.OnDisconnectedFromPhoton());
         });
     }
-
-    public static string RoomName { get { return PhotonNetwork.room?.name; } }
 }
