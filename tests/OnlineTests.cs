@@ -45,6 +45,10 @@ public class OnlineTests
         GameScene.Click("marker", 3, 3, 4);
         Assert.Equal(new[] { "MoveRemotePiece(4, 2, 3, 3, 3, 4)", "TurnEnded()" }, PhotonHost.SentToOther.Skip(PhotonHost.SentToOther.Count - 2));
         Assert.Equal("Bob Turn", Play.Text("Player Turn"));
+        Host.Key(KeyCode.Escape);
+        Host.Frame();
+        Host.Frame();
+        Assert.Contains("+-- window: You Lost... --", Play.Screen);
     }
 
     [Fact]
@@ -189,9 +193,15 @@ public class OnlineTests
         Play.Press("Yes");
         Assert.Contains("+-- window: Bob Won. --", Play.Screen);
         Assert.Equal("OtherPlayerSurrendered()", PhotonHost.SentToOther.Last());
+        PhotonHost.Rpc("OtherPlayerWaiting");
+        Host.Frame();
+        Play.Press("Yes");
 
+        // Bob leaves mid-game: a win, which the disconnect that follows does not overwrite.
         PhotonHost.OtherPlayerLeaves();
         Host.Frame();
+        Host.Frame();
+        Assert.Contains("+-- window: You Won. --", Play.Screen);
         Assert.Contains("Bob has left the game.", Play.Screen);
         Play.Press("OK");
         Assert.Equal("Connection Screen", Host.LoadedSceneName);

@@ -12,7 +12,8 @@ namespace Photon
 {
     public class MonoBehaviour : UnityEngine.MonoBehaviour { }
 
-    /// <summary>The PUN callbacks the scripts override; each comes on a later frame, from the frame loop.</summary>
+    /// <summary>The PUN callbacks the scripts override; each comes on a later frame, from the frame loop, but for
+    /// OnDisconnectedFromPhoton after Disconnect(), which comes inside that call.</summary>
     public class PunBehaviour : MonoBehaviour
     {
         public virtual void OnFailedToConnectToPhoton(DisconnectCause cause) { }
@@ -135,7 +136,7 @@ public static class PhotonNetwork
         if (!connected && !connecting) return;
         connected = connecting = false;
         PhotonHost.LeaveCurrentRoom();
-        PhotonHost.Later(() => PhotonHost.Callback(b => b.OnDisconnectedFromPhoton()));
+        PhotonHost.Callback(b => b.OnDisconnectedFromPhoton());
     }
 
     public static RoomInfo[] GetRoomList()
