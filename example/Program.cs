@@ -58,7 +58,7 @@ public static class Program
                 break;
             case "type":
                 int eq = rest.IndexOf(" = ", StringComparison.Ordinal);
-                Console.WriteLine(Host.Type(rest.Substring(0, eq), rest.Substring(eq + 3)) ? "(typed)" : "(no such field)");
+                Console.WriteLine(Host.Type(rest.Substring(0, eq), rest.Substring(eq + 3).Replace("\\n", "\n")) ? "(typed)" : "(no such field)");
                 break;
             case "key":
                 Host.Key(w[1].ToLowerInvariant() == "escape" ? KeyCode.Escape : KeyCode.F10);

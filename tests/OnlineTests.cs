@@ -9,6 +9,8 @@ public class OnlineTests
     {
         PhotonHost.Reset();
         Play.Start(2);
+        // Connected, with no room list yet: the buttons are drawn, Join disabled.
+        Assert.Contains("[Join Game (disabled)]  [New Game]  [Back]", Play.Screen);
         Host.Frame();
         Play.Type("Your Name:", name);
     }
@@ -45,6 +47,11 @@ public class OnlineTests
         GameScene.Click("marker", 3, 3, 4);
         Assert.Equal(new[] { "MoveRemotePiece(4, 2, 3, 3, 3, 4)", "TurnEnded()" }, PhotonHost.SentToOther.Skip(PhotonHost.SentToOther.Count - 2));
         Assert.Equal("Bob Turn", Play.Text("Player Turn"));
+        Assert.True(Host.Type(">", "hello\n"));
+        Assert.Equal("UpdateChat(Ann: hello)", PhotonHost.SentToOther.Last());
+        PhotonHost.Rpc("UpdateChat", "Bob: hi");
+        Host.Frame();
+        Assert.Contains("Ann: hello\nBob: hi", Play.Screen);
         Host.Key(KeyCode.Escape);
         Host.Frame();
         Host.Frame();
@@ -148,6 +155,13 @@ public class OnlineTests
         Host.Frame();
         Assert.Contains(Host.Errors, e => e.StartsWith("Rejected remote move"));
         Assert.Contains("black 5 3 4", GameScene.Pieces);
+
+        // Carl leaves and the connection drops before the next frame: still a win.
+        PhotonHost.OtherPlayerLeaves();
+        PhotonHost.LoseConnection();
+        Host.Frame();
+        Host.Frame();
+        Assert.Contains("+-- window: You Won. --", Play.Screen);
     }
 
     [Fact]
@@ -193,9 +207,16 @@ public class OnlineTests
         Play.Press("Yes");
         Assert.Contains("+-- window: Bob Won. --", Play.Screen);
         Assert.Equal("OtherPlayerSurrendered()", PhotonHost.SentToOther.Last());
+        // Both say Yes at once: each request reaches a player who is already waiting.
+        Play.Press("Yes");
+        Assert.Equal("OtherPlayerWaiting()", PhotonHost.SentToOther.Last());
         PhotonHost.Rpc("OtherPlayerWaiting");
         Host.Frame();
-        Play.Press("Yes");
+        Assert.Equal("StartGame()", PhotonHost.SentToOther.Last());
+        PhotonHost.Rpc("StartGame");
+        Host.Frame();
+        Host.Frame();
+        Assert.Equal(24, GameScene.Pieces.Split(", ").Length);
 
         // Bob leaves mid-game: a win, which the disconnect that follows does not overwrite.
         PhotonHost.OtherPlayerLeaves();

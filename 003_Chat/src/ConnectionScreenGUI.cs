@@ -57,7 +57,7 @@ public class ConnectionScreenGUI : MenuScreenGUIBase
 	}
 	
 	MultiplayerServer gameServer;
-	MultiplayerServer.MatchInfo[] gameList;
+	MultiplayerServer.MatchInfo[] gameList = new MultiplayerServer.MatchInfo[] {};
 	
 	
 	private void Start()
@@ -313,8 +313,8 @@ public class ConnectionScreenGUI : MenuScreenGUIBase
 		GUI.backgroundColor = buttonsBgColor;
 		int buttonWidth = buttonWidthParam.GetSizeScreenPixels();
 		GUILayout.BeginHorizontal();
-		// Join is enabled only once a game list has arrived, so gameList is set before it is
-		// indexed below.
+		// Join is enabled only once a game list with entries has arrived, so gameList holds the
+		// match indexed below.
 		GUI.enabled = state.Equals(State.connected) && (gameList.Length > 0);
 		if (GUILayout.Button("Join Game", buttonStyle, GUILayout.Width(buttonWidth)))
 		{

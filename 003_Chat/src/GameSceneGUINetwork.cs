@@ -72,18 +72,14 @@ public class GameSceneGUINetwork : GameSceneGUI
             GameObject messages = GameObject.Find("Messages");
             messages.SendMessage("AdjustPortraitYOffset", -(int)leftButton2Rect.GetScreenRect().height);
         }
-
-        // Sent to All, so chat is turned off on both clients as soon as either one starts, which
-        // leaves DrawChatWindow returning early.
-        GetComponent<PhotonView>().RPC("DisableChat", PhotonTargets.All);
     }
 
     private void Update()
     {
         if (Input.GetKeyDown(KeyCode.Escape))
         {
-            // Disconnecting raises OnDisconnectedFromPhoton, which sets State.disconnected; the
-            // assignment after it must come last so the "You Lost..." window wins.
+            // OnDisconnectedFromPhoton leaves State.pressedESC in place, so the "You Lost..."
+            // window stays whenever that callback comes.
             PhotonNetwork.Disconnect();
             currentState = State.pressedESC;
         }
@@ -388,15 +384,14 @@ public class GameSceneGUINetwork : GameSceneGUI
     private void OtherPlayerWaiting()
     {
         // If both players click at about the same time, each may receive the other's request while
-        // already waiting; the otherPlayerWaiting branch covers the case where this state was set
-        // first.
+        // already waiting; then each starts the other's game, so both reload once.
         switch (currentState)
         {
             case State.idle:
                 currentState = State.otherPlayerWaiting;
                 break;
-            case State.otherPlayerWaiting:
-                GetComponent<PhotonView>().RPC("StartGame", PhotonTargets.All);
+            case State.waiting:
+                GetComponent<PhotonView>().RPC("StartGame", PhotonTargets.Others);
                 break;
             default:
                 Debug.LogError("Unexpected user state");
@@ -417,7 +412,9 @@ public class GameSceneGUINetwork : GameSceneGUI
 
     public override void OnDisconnectedFromPhoton()
     {
-        currentState = State.disconnected;
+        // The opponent-left and Escape windows stay, even when this callback comes after them.
+        if (!currentState.Equals(State.otherPlayerDisconnected) && !currentState.Equals(State.pressedESC))
+            currentState = State.disconnected;
     }
 
     protected override void ExitGame()

@@ -48,7 +48,13 @@ public static class PhotonHost
     internal static void EnterLobby()
     {
         Callback(b => b.OnJoinedLobby());
-        if (PhotonNetwork.connected && !PhotonNetwork.inRoom) Callback(b => b.OnReceivedRoomListUpdate());
+        RoomListLater();
+    }
+
+    /// <summary>The lobby's room list, on the next frame, while this client is connected and in no room.</summary>
+    static void RoomListLater()
+    {
+        Later(() => { if (PhotonNetwork.connected && !PhotonNetwork.inRoom) Callback(b => b.OnReceivedRoomListUpdate()); });
     }
 
     internal static void LeaveCurrentRoom()
@@ -110,7 +116,7 @@ public static class PhotonHost
         r.players.Add(r.master);
         r.SetCustomProperties(properties);
         rooms.Add(r);
-        Later(() => { if (PhotonNetwork.connected && !PhotonNetwork.inRoom) Callback(b => b.OnReceivedRoomListUpdate()); });
+        RoomListLater();
     }
 
     /// <summary>A listed room closes on the server; the lobby hears of it with the next list update.</summary>
