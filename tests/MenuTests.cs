@@ -10,6 +10,8 @@ public class MenuTests
     public void WelcomeButtonOpensAISetupAndEscapeDestroysTheAdsAndQuits()
     {
         Play.Start();
+        // The 128 px logo on a 480 px short side (limit 240): 2x is 256 and does not fit, 1.5x does.
+        Assert.Equal(192, GameObject.Find("Logo").GetComponent<GUITexture>().pixelInset.width);
         Play.Press("Play against artificial intelligence");
         Assert.Equal("AI Setup Screen", Host.LoadedSceneName);
         Play.Press("Back");

@@ -30,9 +30,9 @@ public class ScreenshotSizeAdjuster : MonoBehaviour
 		float oldSize = GetComponent<GUITexture>().pixelInset.width;
 		float maxAvailableSpace = Mathf.Min(Screen.width, Screen.height) / 2;
 		
-		// Stops at i = 1, so the factor is at least 0.75. For example, a 200 px logo on a 720 px
-		// short side (limit 360) gets 1.5: 1.5×200 = 300 passes, 2×200 = 400 does not.
-		while (resizeFactors[i - 1] * oldSize >= maxAvailableSpace)
+		// Stops at i = 0 at the latest, whose factor 0 always fits. For example, a 200 px logo on a
+		// 720 px short side (limit 360) gets 1.5: 2×200 = 400 does not fit, 1.5×200 = 300 does.
+		while (resizeFactors[i] * oldSize >= maxAvailableSpace)
 		{
 			i--;
 		}
