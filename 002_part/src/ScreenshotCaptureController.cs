@@ -5,8 +5,7 @@ public class ScreenshotCaptureController:MonoBehaviour {
 
     private int index = 0;
 
-    void OnGUI() {
-        // OnGUI can run several times per frame, so one release may save more than one file.
+    void Update() {
         if(Input.GetKeyUp(KeyCode.F10)) {
             UnityEngine.Application.CaptureScreenshot(fileName+IndexDisplay(index++)+".png");
         }

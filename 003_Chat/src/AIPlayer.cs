@@ -57,9 +57,9 @@ public class AIPlayer : PlayerControl
 		if(GetGameLogic().IsHitMove()) return lastEstimatedBranchesCount;
 		
 		// The opponent's branch count is scaled by the ratio of its estimated mobility to ours.
-		// This divides by zero if the opponent has no pieces.
+		// This divides by zero if this side has no pieces.
 		lastEstimatedBranchesCount = Mathf.RoundToInt(branchesCount * 
-		(GetPlayerColor().Equals(PlayerColor.white)?
+		(GetPlayerColor().Equals(PlayerColor.black)?
 			(float)(GetGameLogic().SimpleWhitePiecesCount() * simpleAverageMoves + GetGameLogic().KingWhitePiecesCount() * kingAverageMoves) / 
 				(GetGameLogic().SimpleBlackPiecesCount() * simpleAverageMoves + GetGameLogic().KingBlackPiecesCount() * kingAverageMoves) :
 			(float)(GetGameLogic().SimpleBlackPiecesCount() * simpleAverageMoves + GetGameLogic().KingBlackPiecesCount() * kingAverageMoves) /
