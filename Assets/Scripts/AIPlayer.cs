@@ -84,14 +84,14 @@ public class AIPlayer : PlayerControl
 		int numberOfFinalPiecesInJump = Mathf.Min(GetGameLogic().SimpleWhitePiecesCount() + GetGameLogic().KingWhitePiecesCount(), GetGameLogic().SimpleBlackPiecesCount() + GetGameLogic().KingBlackPiecesCount());
 		int[] branchesCycle = new int[] {branchesCount, opponentBranchesCount};
 		int estimatedStates = 1;
-		int maxStatesIndex = maxStates[Mathf.Clamp(criticalNumberOfPieces - numberOfFinalPiecesInJump + 1, 0, 1)];
+		int maxStatesThisTurn = maxStates[Mathf.Clamp(criticalNumberOfPieces - numberOfFinalPiecesInJump + 1, 0, 1)];
 		// Branch counts alternate between our side and the opponent's. With 20 and 15 branches:
 		// 20, then 300, then 4500, which is over 3500, so depth 2 is returned.
 		for(int i = 0; i < maxSearchDepth; i++)
 		{
 			estimatedStates *= branchesCycle[i%2];
 			Debug.Log("Estimated States: " + estimatedStates);
-			if(estimatedStates > maxStatesIndex) return i;
+			if(estimatedStates > maxStatesThisTurn) return i;
 		}
 		return maxSearchDepth;
 	}
@@ -244,13 +244,13 @@ public class AIPlayer : PlayerControl
 				(game.KingBlackPiecesCount() - game.KingWhitePiecesCount()) * kingFactor + nextJumpBonus;
 			// Material counts tenfold. The advantage bonus grows as pieces come off, so trades are
 			// favoured when ahead and avoided when behind.
-			finalScore = (materialScore * 10f) + (AdvatageBonus(game, materialScore));
+			finalScore = (materialScore * 10f) + (AdvantageBonus(game, materialScore));
 		}
 		Debug.Log(debugPieceCoords + " --> " + debugDestination + ": score = " + finalScore + ";  W:s=" + game.SimpleWhitePiecesCount() + " k=" + game.KingWhitePiecesCount() + "  B:s=" + game.SimpleBlackPiecesCount() +
 			" k=" + game.KingBlackPiecesCount() + ";  next=" + nextJumpBonus);
 		return finalScore;
 	}
-	private float AdvatageBonus(PureGameLogic3D game, float score)
+	private float AdvantageBonus(PureGameLogic3D game, float score)
 	{
 		return score == 0f? 0f : Mathf.Sign(score) * (game.InitialPiecesCount() - game.PiecesCount()) * advantageBonusPerPiece;
 	}

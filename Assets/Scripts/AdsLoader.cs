@@ -24,9 +24,9 @@ public class AdsLoader : MonoBehaviour {
     /// </summary>
     public static int AdHeight { 
         get { 
-            float questionedScreenDpi = (float)Screen.dpi / defaultDpi;
+            float dpiFactor = Screen.dpi / defaultDpi;
             int largestDimension = Mathf.Max(Screen.width, Screen.height);
-            return (int) (questionedScreenDpi * (largestDimension < questionedScreenDpi * googleAdsTabletThreshold ? googleAdsHeight : googleAdsHeightTablet));
+            return (int) (dpiFactor * (largestDimension < dpiFactor * googleAdsTabletThreshold ? googleAdsHeight : googleAdsHeightTablet));
         }
     }
 

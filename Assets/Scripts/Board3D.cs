@@ -7,7 +7,7 @@ public class Board3D {
     }
 
     /// <summary>
-    /// Empty cells are null and read as NONE. Out-of-range indexes throw.
+    /// Empty cells are null and read as empty. Out-of-range indexes throw.
     /// </summary>
     public PlayerColor Get(int m, int n, int h) {
         if (board3d[m][n][h] == null) {

@@ -176,21 +176,21 @@ public class Board3DRenderer : MonoBehaviour {
 
         // h stops above 0 and starts below H, so only interior boundaries get a plane.
         for (int h = GameDimensions.H - 1; h > 0; h-- ) {
-            GameObject TransparentPlaneCopy = (GameObject) Instantiate(transparentPlane, new Vector3(0, (h + y0) * vericalStretch, 0),
+            GameObject transparentPlaneCopy = (GameObject) Instantiate(transparentPlane, new Vector3(0, (h + y0) * vericalStretch, 0),
                                                                        Quaternion.identity);
 
-            Material materialUp = TransparentPlaneCopy.transform.FindChild("Face Up")
+            Material materialUp = transparentPlaneCopy.transform.FindChild("Face Up")
                                                       .GetComponent<Renderer>().material;
             materialUp.mainTextureScale = new Vector2(GameDimensions.M, GameDimensions.N) * cellSize;
             materialUp.mainTextureOffset = new Vector2(h % 2, (h + GameDimensions.N) % 2) * cellSize;
 
-            Material materialDown = TransparentPlaneCopy.transform.FindChild("Face Down")
+            Material materialDown = transparentPlaneCopy.transform.FindChild("Face Down")
                                                         .GetComponent<Renderer>().material;
             materialDown.mainTextureScale = new Vector2(GameDimensions.M, GameDimensions.N) * cellSize;
             materialDown.mainTextureOffset = new Vector2((h + 1) % 2, (h + GameDimensions.N) % 2) * cellSize;
 
             // Setting parent keeps the world position already given.
-            TransparentPlaneCopy.transform.parent = transform;
+            transparentPlaneCopy.transform.parent = transform;
         }
     }
 }

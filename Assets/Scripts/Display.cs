@@ -6,7 +6,7 @@ public class Display : MonoBehaviour {
     private GUIText turnDisplay;
     private GUIText messageDisplay;
     /// <summary>
-    /// Indexed by the enum's GetHashCode, which is its underlying value; WHITE and BLACK must be 0
+    /// Indexed by the enum's GetHashCode, which is its underlying value; black and white must be 0
     /// and 1.
     /// </summary>
     private string[] playerTurnLabels = new string[2];
@@ -44,18 +44,18 @@ public class Display : MonoBehaviour {
 
     public void SwitchPlayers() {
         // Alternates 0 and 1. Before FirstTurn, current is -1, so the first switch gives 0.
-        current = (current += 1) % 2;
+        current = (current + 1) % 2;
         turnDisplay.text = playerTurnLabels[current];
     }
 
     /// <summary>
     /// Only Portrait wraps; other orientations show the message as given.
     /// </summary>
-    public void PrintMessage(string messege) {
+    public void PrintMessage(string message) {
         if (Screen.orientation.Equals(ScreenOrientation.Portrait)) {
-            messageDisplay.text = AdjustToScreenSize(messege);
+            messageDisplay.text = AdjustToScreenSize(message);
         } else {
-            messageDisplay.text = messege;
+            messageDisplay.text = message;
         }
     }
 

@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class DualOrientationRect : DynamicRect
 {
-  private const bool fixedLanscape = false;
+  private const bool fixedLandscape = false;
 
   private DynamicRectBase landscape;
   private DynamicRectBase portrait;

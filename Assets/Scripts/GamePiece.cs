@@ -78,7 +78,7 @@ public abstract class GamePiece
     {
         if (displayedObject != null)
         {
-            Debug.LogError("Tring to assign more than one GameObject to a GamePiece");
+            Debug.LogError("Trying to assign more than one GameObject to a GamePiece");
             return;
         }
         displayedObject = gameObject;

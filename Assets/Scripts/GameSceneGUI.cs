@@ -53,7 +53,7 @@ public abstract class GameSceneGUI : Photon.PunBehaviour
     protected GUIStyle windowButtonStyle;
     private GUIStyle helpWinStyle;
 
-    protected abstract string ToMessege(GameResult gameResult);
+    protected abstract string ToMessage(GameResult gameResult);
     protected abstract bool OnGUIDrawWindows();
     protected abstract void DrawMenuLeftButtons();
     protected abstract void OnPlayAgainYes();
@@ -64,7 +64,7 @@ public abstract class GameSceneGUI : Photon.PunBehaviour
             "Double click the screen to reset to initial viewing perspective.";
     private const string help2 = "2. Pick up a game piece by clicking on it, or cancel by clicking outside the board.";
     private const string help3 = "3. Move the game piece by clicking on one of the highlighted markers.";
-    private string gameEndMessege = string.Empty;
+    private string gameEndMessage = string.Empty;
 
     protected float relY2L;
     protected float relY2P;
@@ -112,12 +112,12 @@ public abstract class GameSceneGUI : Photon.PunBehaviour
         GameResult result = resultAndNoOfRounds.Key;
         // GameEndContent is evaluated before the window is shown; in subclasses it can also change
         // the window rect and state.
-        PopUpGameEndWindow(ToMessege(result), GameEndContent(result, resultAndNoOfRounds.Value));
+        PopUpGameEndWindow(ToMessage(result), GameEndContent(result, resultAndNoOfRounds.Value));
     }
 
-    protected void PopUpGameEndWindow(string messege, string content = contentPlayAgain)
+    protected void PopUpGameEndWindow(string message, string content = contentPlayAgain)
     {
-        gameEndMessege = messege;
+        gameEndMessage = message;
         gameEndContent = content;
         showGameEndWindow = true;
     }
@@ -134,8 +134,8 @@ public abstract class GameSceneGUI : Photon.PunBehaviour
         return contentPlayAgain;
     }
 
-    protected string GetGameEndMessege() {
-        return gameEndMessege;
+    protected string GetGameEndMessage() {
+        return gameEndMessage;
     }
 
     private void OnGUI()
@@ -150,7 +150,7 @@ public abstract class GameSceneGUI : Photon.PunBehaviour
         {
             // All windows share id 0; the flags above let at most one show at a time except help
             // and buy.
-            GUILayout.Window(0, currentMsgWindowRect.GetScreenRect(), GameEndWindow, gameEndMessege);
+            GUILayout.Window(0, currentMsgWindowRect.GetScreenRect(), GameEndWindow, gameEndMessage);
         }
 
         // Any more important window closes help permanently, not just for this frame.

@@ -10,7 +10,7 @@ public class GameSceneGUIAI : GameSceneGUIStandalone {
         Done
     }
 
-    protected override string ToMessege(GameResult gameResult) {
+    protected override string ToMessage(GameResult gameResult) {
         switch (gameResult) {
             case GameResult.whiteWin:
                 // The top AI level gets the stronger message.
@@ -98,10 +98,10 @@ public class GameSceneGUIAI : GameSceneGUIStandalone {
         if ( GameInfo.IsFreeVersion && GameInfo.AILevel < GameInfo.MaxAiLevelEnabledInFreeVersion
                 || !GameInfo.IsFreeVersion && GameInfo.AILevel < GameInfo.MaxAILevel ) {
             nextGameUpgradeAI = true;
-            string AILevelMessage = GameInfo.AILevelNames[GameInfo.AILevel + 1];
-            int quote = AILevelMessage.IndexOf('"');
+            string aiLevelMessage = GameInfo.AILevelNames[GameInfo.AILevel + 1];
+            int quote = aiLevelMessage.IndexOf('"');
             string content = "\n" + "Next challenge: Beat " + 
-                    AILevelMessage.Substring(quote) + ".";
+                    aiLevelMessage.Substring(quote) + ".";
             content += "\nPlay Game?";
             return content;
         }
@@ -111,9 +111,9 @@ public class GameSceneGUIAI : GameSceneGUIStandalone {
             string boardLevelMessage = GameDimensions.boardNames[GameDimensions.BoardLevel + 1];
             // Uses the board name up to the first space; a name without a space makes Substring
             // throw.
-            int quote = boardLevelMessage.IndexOf(' ');
+            int space = boardLevelMessage.IndexOf(' ');
             string content = "\n" + "Next challenge: Crack the \"" + 
-                    boardLevelMessage.Substring(0, quote) + "\" board.";
+                    boardLevelMessage.Substring(0, space) + "\" board.";
             content += "\nPlay Game?";
             return content;
         } else {

@@ -143,7 +143,7 @@ public class GameSceneGUINetwork : GameSceneGUI
         }
     }
 
-    protected override string ToMessege(GameResult gameResult)
+    protected override string ToMessage(GameResult gameResult)
     {
         switch (gameResult)
         {
@@ -171,7 +171,7 @@ public class GameSceneGUINetwork : GameSceneGUI
                 // whether one is open.
                 return false;
             case State.waiting:
-                GUILayout.Window(0, msgWindowRect.GetScreenRect(), PlayerWaitingWindow, GetGameEndMessege());
+                GUILayout.Window(0, msgWindowRect.GetScreenRect(), PlayerWaitingWindow, GetGameEndMessage());
                 return true;
             case State.otherPlayerWaiting:
                 // Returns false because the game-end window, not a modal window, carries the
@@ -181,7 +181,7 @@ public class GameSceneGUINetwork : GameSceneGUI
             case State.otherPlayerDisconnected:
                 // An empty game-end message means the opponent left mid-game, and that counts as a
                 // win for this player.
-                string msg = GetGameEndMessege().Equals(string.Empty) ? "You Won." : GetGameEndMessege();
+                string msg = GetGameEndMessage().Equals(string.Empty) ? "You Won." : GetGameEndMessage();
                 GUILayout.Window(0, msgWindowRect.GetScreenRect(), OtherPlayerLeftWindow, msg);
                 return true;
             case State.ensureSurrender:

@@ -5,7 +5,7 @@ using UnityEngine;
 /// </summary>
 public class GameSceneGUITwoPlayers : GameSceneGUIStandalone
 {
-    protected override string ToMessege(GameResult gameResult)
+    protected override string ToMessage(GameResult gameResult)
     {
         switch (gameResult)
         {

@@ -342,10 +342,10 @@ public abstract class MenuScreenGUIBase : ScreenGUIBase
 		}
 		
 		// Both checks run, so each one can set its window message and clamp its setting.
-		bool isEnb = BoardSizeEnabled();
-		isEnb &= AdditionalSettingsEnabled();
+		bool settingsEnabled = BoardSizeEnabled();
+		settingsEnabled &= AdditionalSettingsEnabled();
 		
-		return isEnb;
+		return settingsEnabled;
 	}
 	
 	/// <summary>

@@ -159,8 +159,8 @@ public class MultiplayerServer : Photon.PunBehaviour
 		
 		// The open list and the closed list share ten slots. With 7 open games, at most 3 closed
 		// ones are sent; with 10 or more, none.
-		int maxAvailHozLstRange = Mathf.Max(0, MAX_UNAVAILABLE_GAMES_IN_LIST - availableGames.Count);
-		int closedGamesToReturn = Mathf.Min(maxAvailHozLstRange, closedGames.Count);
+		int closedGameSlots = Mathf.Max(0, MAX_UNAVAILABLE_GAMES_IN_LIST - availableGames.Count);
+		int closedGamesToReturn = Mathf.Min(closedGameSlots, closedGames.Count);
 		SendMessage("UpdateGameList", availableGames.ToArray());
 		SendMessage("UpdateClosedGameList", closedGames.GetRange(0, closedGamesToReturn).ToArray());
 	}
@@ -259,8 +259,8 @@ public class MultiplayerServer : Photon.PunBehaviour
 		
 		// The minimum is 1, so the player's own new room is always sent even when the open list
 		// fills all ten slots.
-		int maxAvailHozLstRange = Mathf.Max(1, MAX_UNAVAILABLE_GAMES_IN_LIST - availableGames.Count);	//como estamos inserindo +1 elemento a seguir, o mínimo é 1
-		int closedGamesToReturn = Mathf.Min(maxAvailHozLstRange, closedGames.Count);
+		int closedGameSlots = Mathf.Max(1, MAX_UNAVAILABLE_GAMES_IN_LIST - availableGames.Count);	//como estamos inserindo +1 elemento a seguir, o mínimo é 1
+		int closedGamesToReturn = Mathf.Min(closedGameSlots, closedGames.Count);
 		SendMessage("UpdateClosedGameList", closedGames.GetRange(0, closedGamesToReturn).ToArray());
 	}
 	

@@ -338,7 +338,7 @@ public class PureGameLogic3D
 			 GameDimensions.M < 4 ||
 			 GameDimensions.N < 3 || 
 			 GameDimensions.H < 3)
-			throw new InvalidOperationException("Invalid Game GameDimensions");
+			throw new InvalidOperationException("Invalid Game Dimensions");
 
 		// For example, M = 8 gives 3 filled layers per side and 2 empty middle layers.
 		int pieceDepth = (GameDimensions.M - 2) / 2;
