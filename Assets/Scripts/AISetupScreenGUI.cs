@@ -10,10 +10,7 @@ public class AISetupScreenGUI : MenuScreenGUIBase
 	private const float menuHeightL = 0.282051282051282f;
 	private const float menuHeightP = 0.43589744f;
 	private const int maxMenuWidthDefaultPixels = 490;
-	/// <summary>
-	/// 230 * 47 / 47 evaluates to 230.
-	/// </summary>
-	private const int textFieldWidth = 230 * 47 / 47;
+	private const int textFieldWidth = 230;
 	
 	private FixedAspectRect aiWindowRect;
 	private static string playerName;

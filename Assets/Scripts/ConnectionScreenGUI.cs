@@ -11,11 +11,8 @@ public class ConnectionScreenGUI : MenuScreenGUIBase
 	private const float connectionMenuWidth = 0.7051282051282f;
 	private const float menuHeightL = 0.320512820512821f;
 	private const float menuHeightP = 0.512820512820513f;
-	/// <summary>
-	/// Both expressions reduce to their first factor: 550 and 180.
-	/// </summary>
-	private const int maxMenuWidthDefaultPixels = 550 * 47 / 47;
-	private const int textFieldWidth = 180 * 47 / 47;
+	private const int maxMenuWidthDefaultPixels = 550;
+	private const int textFieldWidth = 180;
 	private const int okButtonWidth = 100;
 	
 	private FixedAspectBoundedRect postGameRect;
@@ -35,7 +32,7 @@ public class ConnectionScreenGUI : MenuScreenGUIBase
 	/// </summary>
 	private int matchChosen = -1;
 	
-	private ConnectionScreenGUI.State state;
+	private State state;
 	private string winMessage = string.Empty;
 	
 	private enum State
@@ -259,7 +256,7 @@ public class ConnectionScreenGUI : MenuScreenGUIBase
 		// be used behind a window.
 		if (!state.Equals(State.connected) && !state.Equals(State.disconnected))
 			return;
-		int barWidth = DPIHandler.ScaledFontSize(20);
+		int barWidth = DPIHandler.ScaledFontSize(defaultScrollWidth);
 		GUI.skin.verticalScrollbar.fixedWidth = barWidth;
 		GUI.skin.verticalScrollbarThumb.fixedWidth = barWidth;
 		GUI.skin.scrollView.padding.right = DPIHandler.ScaledFontSize(15);

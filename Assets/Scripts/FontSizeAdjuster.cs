@@ -3,7 +3,7 @@ using UnityEngine;
 public class FontSizeAdjuster : MonoBehaviour {
 
     private const int smallestScreenResolution = 480;
-    private const float resolutionRatio = (float) 1.625;
+    private const float resolutionRatio = 1.625f;
 
     void Start() {
         // Applied once, after DPIHandler was set up in DisplayAdjuster.Awake. Example: a scaled

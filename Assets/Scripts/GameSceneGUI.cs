@@ -274,7 +274,7 @@ public abstract class GameSceneGUI : Photon.PunBehaviour
     {
         GUI.contentColor = gameColors.infoColor;
 
-        GUILayout.Label("Enjoying this game? Upgrade to the full, ad free version! (will redirect page)");
+        GUILayout.Label(GameInfo.buyFullVersionMsg);
 
         GUILayout.FlexibleSpace();
 

@@ -71,7 +71,7 @@ public class GameSceneGUIAI : GameSceneGUIStandalone {
                     contentQuestion = NextChallengeQuestion();
                     phase = EndWindowPhase.Done;
                 } else {
-                    contentQuestion = "\nKeep high score in Device" + '?';
+                    contentQuestion = "\nKeep high score in " + BestAchievement.platform + '?';
                     phase = EndWindowPhase.UserAskedToKeepHighscore;
                 }
             } else {

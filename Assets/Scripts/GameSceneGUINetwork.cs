@@ -69,8 +69,7 @@ public class GameSceneGUINetwork : GameSceneGUI
         //move toast messages to make space for the Draw offer button
         if (!GameInfo.IsFreeVersion)
         {
-            GameObject messages = GameObject.Find("Messages");
-            messages.SendMessage("AdjustPortraitYOffset", -(int)leftButton2Rect.GetScreenRect().height);
+            GameObject.Find("Messages").SendMessage("AdjustPortraitYOffset", -(int)leftButton2Rect.GetScreenRect().height);
         }
     }
 

@@ -11,7 +11,7 @@ public abstract class GameSceneGUIStandalone : GameSceneGUI
     private void Start()
     {
         exitButtonRect = new FixedAspectRect(borderSpace, borderSpace,
-            menuButtonHeight, menuButtonHeight, 60, TextAnchor.UpperLeft);
+            menuButtonHeight, menuButtonHeight, maxMenuButtonHeight, TextAnchor.UpperLeft);
     }
 
     protected override bool OnGUIDrawWindows()

@@ -103,8 +103,8 @@ public class InstructionsScreenGUI : ScreenGUIBase
 
 		// First rect for one orientation, second for the other; the portrait one is wider (0.88
 		// against 0.77) to use the narrow screen. int.MaxValue leaves the pixel size uncapped.
-		instructionsRect = new DualOrientationRect((DynamicRectBase) new FlexibleRect(0.5f, 0.52884614f, 0.7692308f, 0.6057692f, int.MaxValue, int.MaxValue, TextAnchor.MiddleCenter),
-		                                           (DynamicRectBase) new FlexibleRect(0.5f, 0.52692306f, 0.88f, 0.71153843f, int.MaxValue, int.MaxValue, TextAnchor.MiddleCenter));
+		instructionsRect = new DualOrientationRect(new FlexibleRect(0.5f, 0.52884614f, 0.7692308f, 0.6057692f, int.MaxValue, int.MaxValue, TextAnchor.MiddleCenter),
+		                                           new FlexibleRect(0.5f, 0.52692306f, 0.88f, 0.71153843f, int.MaxValue, int.MaxValue, TextAnchor.MiddleCenter));
 		// Anchored at its lower center near the bottom edge; width is capped at 100 default pixels
 		// scaled for DPI.
 		backButtonRect = new FixedAspectRect(0.5f, 0.96153843f, backButtonWidth, buttonHeight, maxBackButtonWidthDefaultPixels, TextAnchor.LowerCenter);
@@ -133,7 +133,7 @@ public class InstructionsScreenGUI : ScreenGUIBase
 		GUILayout.Space(dynamicGuiSpace.GetSizeScreenPixels());
 
 		// get scroll bar theme
-		int scrollBarWidth = DPIHandler.ScaledFontSize(20);
+		int scrollBarWidth = DPIHandler.ScaledFontSize(defaultScrollWidth);
 		// This writes to the shared skin, so every screen drawn after this one keeps the wider
 		// scroll bar.
 		GUI.skin.verticalScrollbar.fixedWidth = scrollBarWidth;
@@ -170,7 +170,7 @@ public class InstructionsScreenGUI : ScreenGUIBase
 		GUI.backgroundColor = ScreenGUIBase.buttonsBgColor;
 		// The back button sits outside the layout area, so it is drawn after EndArea with absolute
 		// coordinates.
-		if (GUI.Button(((DynamicRectBase)backButtonRect).GetScreenRect(), "Back", ScreenGUIBase.buttonStyle))
+		if (GUI.Button(backButtonRect.GetScreenRect(), "Back", ScreenGUIBase.buttonStyle))
 		{
 			// Returns to whichever menu scene recorded itself in lastLoadedScreen during its
 			// OnAwake.

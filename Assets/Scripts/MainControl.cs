@@ -64,8 +64,7 @@ public class MainControl : Photon.MonoBehaviour
 	/// </summary>
 	private int RandomPlayer()
 	{
-		int playerCode = (UnityEngine.Random.Range(0, 2) == 0) ? PlayerColor.black.GetHashCode() : PlayerColor.white.GetHashCode();
-		return playerCode;
+		return (UnityEngine.Random.Range(0, 2) == 0) ? PlayerColor.black.GetHashCode() : PlayerColor.white.GetHashCode();
 	}
 	
 	

@@ -78,11 +78,11 @@ public abstract class MenuScreenGUIBase : ScreenGUIBase
 		adOffsetL = GameInfo.EnableAdsInMenuScreens ? (float)AdsLoader.AdHeight / Mathf.Min(Screen.width, Screen.height) : 0f;
 		adOffsetP = GameInfo.EnableAdsInMenuScreens ? (float)AdsLoader.AdHeight / Mathf.Max(Screen.width, Screen.height) : 0f;
 
-		appStoreButtonAdjuster = new DualOrientationRect((DynamicRectBase) new FixedAspectRect(0.5f, 0.96153843f - adOffsetL, instButtonWidth, buttonHeight, instButtonMaxWidthDefaultPixels, TextAnchor.LowerCenter),
-		                                                 (DynamicRectBase) new FixedAspectRect(0.96153843f, 0.89743584f - adOffsetP, instButtonWidth, buttonHeight, instButtonMaxWidthDefaultPixels, TextAnchor.LowerRight));
+		appStoreButtonAdjuster = new DualOrientationRect(new FixedAspectRect(0.5f, 0.96153843f - adOffsetL, instButtonWidth, buttonHeight, instButtonMaxWidthDefaultPixels, TextAnchor.LowerCenter),
+		                                                 new FixedAspectRect(0.96153843f, 0.89743584f - adOffsetP, instButtonWidth, buttonHeight, instButtonMaxWidthDefaultPixels, TextAnchor.LowerRight));
 		
-		instButtonAdjuster = new DualOrientationRect((DynamicRectBase) new FixedAspectRect(0.96153843f, 0.96153843f - adOffsetL, instButtonWidth, buttonHeight, instButtonMaxWidthDefaultPixels, TextAnchor.LowerRight),
-		                                             (DynamicRectBase) new FixedAspectRect(0.96153843f, 0.96153843f - adOffsetP, instButtonWidth, buttonHeight, instButtonMaxWidthDefaultPixels, TextAnchor.LowerRight));
+		instButtonAdjuster = new DualOrientationRect(new FixedAspectRect(0.96153843f, 0.96153843f - adOffsetL, instButtonWidth, buttonHeight, instButtonMaxWidthDefaultPixels, TextAnchor.LowerRight),
+		                                             new FixedAspectRect(0.96153843f, 0.96153843f - adOffsetP, instButtonWidth, buttonHeight, instButtonMaxWidthDefaultPixels, TextAnchor.LowerRight));
 		
 		smallButtonWidthParam = new DynamicLength(smallButtonWidth, smallButtonMaxWidthDefaultPixels);
 		
@@ -125,7 +125,7 @@ public abstract class MenuScreenGUIBase : ScreenGUIBase
 			
 			// Window id 0 is shared with the loading window; only one of the two is shown per
 			// pass.
-			GUI.Window(0, ((DynamicRectBase)msgWindowRect).GetScreenRect(), DownloadWindow, string.Empty);
+			GUI.Window(0, msgWindowRect.GetScreenRect(), DownloadWindow, string.Empty);
 					
 			// try to paint dot on top of the window
 			GUI.enabled = false;
@@ -136,7 +136,7 @@ public abstract class MenuScreenGUIBase : ScreenGUIBase
 			GUI.backgroundColor = ScreenGUIBase.buttonsBgColor;
 			GUI.enabled = true;
 			
-			GUI.Window(0, ((DynamicRectBase)defaultWindowRect).GetScreenRect(), LoadingGameWindow, string.Empty);
+			GUI.Window(0, defaultWindowRect.GetScreenRect(), LoadingGameWindow, string.Empty);
 									
 			// try to paint dot on top of the window
 			GUI.enabled = false;
@@ -179,7 +179,7 @@ public abstract class MenuScreenGUIBase : ScreenGUIBase
 		}
 		
 		// add the text field
-		text = GUILayout.TextField(text, 15, GUILayout.Width(textFieldWidthDefaultPixels));
+		text = GUILayout.TextField(text, PlayerInfo.MaxNameLength, GUILayout.Width(textFieldWidthDefaultPixels));
 		
 		// finish layout
 		
@@ -398,7 +398,7 @@ public abstract class MenuScreenGUIBase : ScreenGUIBase
 		
 		DPIHandler.SpaceCorrectionForAndroid();
 
-		GUILayout.Label("Enjoying this game? Upgrade to the full, ad free version! (will redirect page)");
+		GUILayout.Label(GameInfo.buyFullVersionMsg);
 
 		GUILayout.FlexibleSpace();
 		
@@ -461,10 +461,8 @@ public abstract class MenuScreenGUIBase : ScreenGUIBase
 		GUI.contentColor = appStoreLinkColor;
 		GUI.backgroundColor = ScreenGUIBase.buttonsBgColor;
 
-		string message = "Get Full Version";
-
 		// Drawn only in the free version, in the link color taken from the header text.
-		if (GUI.Button(appStoreButtonAdjuster.GetScreenRect(), message, ScreenGUIBase.buttonStyle))
+		if (GUI.Button(appStoreButtonAdjuster.GetScreenRect(), "Get Full Version", ScreenGUIBase.buttonStyle))
 		{
 			GameInfo.OpenAndroidStoreURL();
 		}

@@ -138,7 +138,7 @@ public class MultiplayerServer : Photon.PunBehaviour
 				continue;
 			MatchInfo newMatch = new MatchInfo(gameInfo.name, name.ToString(), (int)skill, (int)dim);
 			
-			if(gameInfo.open == true)
+			if(gameInfo.open)
 			{
 				object invitedPlayer;
 				if(gameInfo.customProperties.ContainsKey("opp_id"))
@@ -291,8 +291,7 @@ public class MultiplayerServer : Photon.PunBehaviour
 		PlayerInfo.SetPlayerName(PlayerColor.white, CheckIdenticalName(newPlayer.name));
 		PlayerInfo.SetApplicationUserColor(PlayerColor.black);
 
-		PhotonView servPhotonView = GetComponent<PhotonView>();
-		servPhotonView.RPC("StartGame", PhotonTargets.All);
+		GetComponent<PhotonView>().RPC("StartGame", PhotonTargets.All);
 	}
 	
 	private string CheckIdenticalName(string name)

@@ -45,7 +45,7 @@ public class PlayerInfo
     {
       // Names longer than 15 characters are cut to 15 unless checkLength is false.
       playerNames[playerColor.GetHashCode()] =
-              ((name.Length > MaxNameLength) && (checkLength != false)) ?
+              ((name.Length > MaxNameLength) && checkLength) ?
               name.Substring(0, MaxNameLength) : name;
     }
   }

@@ -7,7 +7,7 @@ public class ScreenshotCaptureController:MonoBehaviour {
 
     void Update() {
         if(Input.GetKeyUp(KeyCode.F10)) {
-            UnityEngine.Application.CaptureScreenshot(fileName+IndexDisplay(index++)+".png");
+            Application.CaptureScreenshot(fileName+IndexDisplay(index++)+".png");
         }
     }
 

@@ -15,8 +15,8 @@ public class TwoPlayerSetupScreenGUI : MenuScreenGUIBase
 	void Start ()
 	{
 		// setup rect.
-		menuRect = new DualOrientationRect((DynamicRectBase) new FixedAspectRect(0.5f, 0.5f + fbOffsetY - 0.2f * /*portrait adoffset*/adOffsetL, twoPlayerMenuWidth, menuHeightL, maxMenuWidthDefaultPixels, TextAnchor.MiddleCenter),
-		                                   (DynamicRectBase) new FixedAspectBoundedRect(0.5f, 0.45f, twoPlayerMenuWidth, menuHeightP, menuWidthBound, 1.0f, maxMenuWidthDefaultPixels, TextAnchor.MiddleCenter));
+		menuRect = new DualOrientationRect(new FixedAspectRect(0.5f, 0.5f + fbOffsetY - 0.2f * adOffsetL, twoPlayerMenuWidth, menuHeightL, maxMenuWidthDefaultPixels, TextAnchor.MiddleCenter),
+		                                   new FixedAspectBoundedRect(0.5f, 0.45f, twoPlayerMenuWidth, menuHeightP, menuWidthBound, 1.0f, maxMenuWidthDefaultPixels, TextAnchor.MiddleCenter));
 		
 		// combine the defaults with the users game mode decision.
 		GameInfo.gameMode = GameMode.twoPlayers;
