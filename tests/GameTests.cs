@@ -4,7 +4,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>J6, J7, J8 and J11: local games in the example's Game Scene, played by clicks.</summary>
+/// <summary>Local games in the example's Game Scene, played by clicks.</summary>
 public class GameTests
 {
     [Fact]

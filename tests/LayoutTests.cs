@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-/// <summary>J12: GUI rectangles follow screen size, dpi and orientation.</summary>
+/// <summary>GUI rectangles follow screen size, dpi and orientation.</summary>
 public class LayoutTests
 {
     public LayoutTests() { Host.SetScreen(800, 480, 96, ScreenOrientation.Landscape); DPIHandler.Initialize(); }

@@ -3,7 +3,7 @@ using GoogleMobileAds.Api;
 using UnityEngine;
 using Xunit;
 
-/// <summary>J1 to J4, the menus, through the example's scenes.</summary>
+/// <summary>The menus, through the example's scenes.</summary>
 public class MenuTests
 {
     [Fact]

@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>J9 and J10 through the example's scenes and the Photon stand-in's host side.</summary>
+/// <summary>The online lobby and game, through the example's scenes and the Photon stand-in's host side.</summary>
 public class OnlineTests
 {
     static void Lobby(string name = "Ann")

@@ -3,7 +3,7 @@ using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-/// <summary>J5, the rules, through PureGameLogic3D as the game and the AI use it.</summary>
+/// <summary>The rules, through PureGameLogic3D as the game and the AI use it.</summary>
 public class RulesTests
 {
     static PureGameLogic3D Position(PlayerColor toMove, params string[] pieces)
